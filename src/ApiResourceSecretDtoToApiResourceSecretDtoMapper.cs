@@ -4,7 +4,7 @@ using Volo.Abp.Mapperly;
 
 namespace Volo.Abp.IdentityServer.Blazor;
 
-[Mapper]
+[Mapper(UseDeepCloning = true)]
 public partial class ApiResourceSecretDtoToApiResourceSecretDtoMapper : MapperBase<ApiResourceSecretDto, ApiResourceSecretDto>
 {
     /// <summary>

@@ -7,7 +7,7 @@ using Volo.Abp.IdentityServer.Client.Dtos;
 
 namespace Volo.Abp.IdentityServer.Blazor;
 
-[Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target, PreferParameterlessConstructors = false)]
+[Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target, PreferParameterlessConstructors = false, UseDeepCloning = true)]
 public partial class ClientSecretDtoToClientSecretDtoMapper
     : MapperBase<ClientSecretDto, ClientSecretDto>
 {

@@ -7,7 +7,7 @@ using Volo.Abp.IdentityServer.IdentityResource.Dtos;
 
 namespace Volo.Abp.IdentityServer.Blazor;
 
-[Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target, PreferParameterlessConstructors = false)]
+[Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target, PreferParameterlessConstructors = false, UseDeepCloning = true)]
 public partial class IdentityResourcePropertyDtoToIdentityResourcePropertyDtoMapper
     : MapperBase<IdentityResourcePropertyDto, IdentityResourcePropertyDto>
 {
