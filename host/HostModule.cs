@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
+using Volo.Abp.IdentityServer.InMemory;
 using Volo.Abp.Modularity;
 using Volo.Abp.UI.Navigation;
 
@@ -20,6 +21,7 @@ public class HostModule : AbpModule
         context.Services.AddAuthentication(AdministratorAuthenticationHandler.SchemeName)
             .AddScheme<AuthenticationSchemeOptions, AdministratorAuthenticationHandler>(AdministratorAuthenticationHandler.SchemeName, null);
         context.Services.AddCascadingAuthenticationState();
+        context.Services.AddInMemoryIdentityServer();
     }
 }
 

@@ -4,10 +4,12 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Volo.Abp.Authorization.Permissions;
+using Volo.Abp.BlazoriseUI;
 using Volo.Abp.Modularity;
 
 namespace Volo.Abp.PermissionManagement.Blazor;
 
+[DependsOn(typeof(AbpBlazoriseUIModule))]
 public class AbpPermissionManagementBlazorModule : AbpModule
 {
     public override void ConfigureServices(ServiceConfigurationContext context)

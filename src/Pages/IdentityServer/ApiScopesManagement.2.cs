@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Volo.Abp.BlazoriseUI;
 using Volo.Abp.BlazoriseUI.Components;
 using Volo.Abp.ObjectExtending;
-using Volo.Abp.Security.Claims;
 using Volo.Abp.IdentityServer.Blazor.Components;
 using Volo.Abp.IdentityServer.ApiScope;
 using Volo.Abp.IdentityServer.ApiScope.Dtos;
@@ -20,12 +19,8 @@ using Volo.Abp.IdentityServer.ClaimType.Dtos;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/api-scopes")]
-[Authorize("IdentityServer.ApiScope")]
 public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
 {
-    [Inject] protected IClaimTypeAppService ClaimTypeAppService { get; set; }
-    
     protected List<IdentityClaimTypeDto> ClaimTypesList { get; set; }
 
     protected List<TableHeader> ApiScopeClaimTableHeader { get; set; } = [];
@@ -35,35 +30,6 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     protected List<AssignTabPanelItem> AvailableClaims = [];
     
     protected List<AssignTabPanelItem> AssignedClaims = [];
-
-    public ApiScopesManagement()
-    {
-        RefreshClear = false;
-        ApiScopeClaimTableHeader =
-        [
-            new TableHeader("type", L["Type"])
-        ];
-
-        ApiScopePropertyTableHeader =
-        [
-            new TableHeader("Key", L["Key"]),
-            new TableHeader("Value", L["Value"])
-        ];
-    }
-    
-    protected override async Task OnInitializedAsync()
-    {
-        await base.OnInitializedAsync();
-        
-        // ClaimTypesList must be loaded before the claims tab is opened or a claim is removed,
-        // since both read it. Null until this completes.
-        ClaimTypesList = (await ClaimTypeAppService.GetListAsync(new GetClaimListInput())).Items.ToList();
-    }
-
-    protected override async Task OpenEditModalAsync(ApiScopeWithDetailsDto entity)
-    {
-       await base.OpenEditModalAsync(entity);
-    }
 
     protected override async Task DeleteEntityAsync(ApiScopeWithDetailsDto input)
     {
@@ -77,8 +43,8 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     protected virtual void RemoveEditingApiScopeClaim(ApiScopeClaimDto apiScopeClaim)
     {
         // Removal is by reference, so the argument must be the same instance held in
-        // EditingEntity.Claims; an equal-looking copy leaves the list unchanged.
-        EditingEntity.Claims.Remove(apiScopeClaim);
+        // EditingEntity.UserClaims; an equal-looking copy leaves the list unchanged.
+        EditingEntity.UserClaims.Remove(apiScopeClaim);
         
         // Only the entity's claims change here; AssignedClaims still holds the item, so a later
         // SetEditingApiScopeClaims call rebuilds Claims from AssignedClaims.
@@ -98,7 +64,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     {
         // Replaces the whole claim list with one new DTO per assigned item, so any other data on
         // the previous claim DTOs is not carried over.
-        EditingEntity.Claims = AssignedClaims.Select(x => new ApiScopeClaimDto
+        EditingEntity.UserClaims = AssignedClaims.Select(x => new ApiScopeClaimDto
             {
                 Type = x.Name
             }
@@ -111,7 +77,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// </summary>
     protected virtual Task SelectedEditTabChanged(string name)
     {
-        if (name != ApiScopeManagementTabNames.Claims)
+        if (name != "claims")
         {
             return Task.CompletedTask;
         }
@@ -119,7 +85,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         // Merges the entity's claims into AssignedClaims without duplicates. Items already
         // assigned are kept, so switching away and back to the tab does not add copies. For
         // example, Claims {a, b} with AssignedClaims {a} gives {a, b}.
-        foreach (var claimType in EditingEntity.Claims)
+        foreach (var claimType in EditingEntity.UserClaims)
         {
             var claim = AssignedClaims.FirstOrDefault(x => x.Name == claimType.Type);
 

@@ -11,8 +11,6 @@ using Volo.Abp.IdentityServer.ApiScope.Dtos;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/api-scopes")]
-[Authorize("IdentityServer.ApiScope")]
 public partial class ApiScopesManagement :
         AbpCrudPageBase<
             IApiScopeAppService,
@@ -95,10 +93,9 @@ public partial class ApiScopesManagement :
         // Without it, model-level validation results cannot be matched to this field.
         __builder.AddComponentParameter(105, "TextExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => NewEntity.Name));
         // The feedback fragment is created once and cached in a shared static slot through ??=, so
-        // renders reuse the same delegate instead of allocating a new one. Each text field uses
-        // its own slot (First, Second, Third); sharing a slot would give two fields the same
-        // fragment.
-        __builder.AddAttribute(106, "Feedback", RenderDelegateCache.FirstValidationErrorFragment ??= new RenderFragment(RenderDelegateCache.Instance.RenderFirstValidationError));
+        // renders reuse the same delegate instead of allocating a new one; each field renders it
+        // within its own validation.
+        __builder.AddAttribute(106, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         __builder.CloseComponent();
     }
 
@@ -136,7 +133,7 @@ public partial class ApiScopesManagement :
         __builder.AddComponentParameter(119, "Text", RuntimeHelpers.TypeCheck<string>(NewEntity.DisplayName));
         __builder.AddComponentParameter(120, "TextChanged", RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetNewEntityDisplayName, NewEntity.DisplayName))));
         __builder.AddComponentParameter(121, "TextExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => NewEntity.DisplayName));
-        __builder.AddAttribute(122, "Feedback", RenderDelegateCache.SecondValidationErrorFragment ??= new RenderFragment(RenderDelegateCache.Instance.RenderSecondValidationError));
+        __builder.AddAttribute(122, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         __builder.CloseComponent();
     }
 
@@ -167,9 +164,7 @@ public partial class ApiScopesManagement :
         __builder.AddComponentParameter(135, "Text", RuntimeHelpers.TypeCheck<string>(NewEntity.Description));
         __builder.AddComponentParameter(136, "TextChanged", RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetNewEntityDescription, NewEntity.Description))));
         __builder.AddComponentParameter(137, "TextExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => NewEntity.Description));
-        // Description uses the third cached feedback slot, kept apart from the name and
-        // display-name slots.
-        __builder.AddAttribute(138, "Feedback", RenderDelegateCache.ThirdValidationErrorFragment ??= new RenderFragment(RenderDelegateCache.Instance.RenderThirdValidationError));
+        __builder.AddAttribute(138, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         __builder.CloseComponent();
     }
 

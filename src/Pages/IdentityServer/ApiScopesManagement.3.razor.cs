@@ -172,9 +172,8 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         // newly chosen tab.
         builder.AddComponentParameter(222, "SelectedTab", SelectedTab);
         builder.AddComponentParameter(223, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
-        // The mode is passed as the literal string "TabsMode.LazyReload", not as the enum value;
-        // changing it to another type changes what the Tabs component receives.
-        builder.AddComponentParameter(224, "Mode", "TabsMode.LazyReload");
+        // Only the selected tab's panel is rendered, anew each time it is selected.
+        builder.AddComponentParameter(224, "Mode", TabsMode.LazyReload);
         builder.AddAttribute(225, "Items", (RenderFragment)RenderTabItems);
         builder.AddAttribute(240, "Content", (RenderFragment)RenderTabContent);
         builder.CloseComponent();

@@ -46,10 +46,6 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         EditingEntity.Enabled = value;
     }
 
-    private void RenderEnabledLabel(RenderTreeBuilder builder)
-    {
-        builder.AddContent(297, L["Enabled"].Value);
-    }
 
     private void RenderShowInDiscoveryCheckbox(RenderTreeBuilder builder)
     {
@@ -88,10 +84,6 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         EditingEntity.Emphasize = value;
     }
 
-    private void RenderEmphasizeLabel(RenderTreeBuilder builder)
-    {
-        builder.AddContent(315, L["Emphasize"].Value);
-    }
 
     /// <summary>
     /// Replaces the whole list rather than merging, so the caller owns the items it passes in and

@@ -12,7 +12,6 @@ using Microsoft.Extensions.Localization;
 using Volo.Abp.AspNetCore.Components.Web;
 using Volo.Abp.AspNetCore.Components.Web.Extensibility.EntityActions;
 using Volo.Abp.AspNetCore.Components.Web.Extensibility.TableColumns;
-using Volo.Abp.AspNetCore.Components.Web.Theming.Layout;
 using Volo.Abp.AspNetCore.Components.Web.Theming.PageToolbars;
 using Volo.Abp.BlazoriseUI;
 using Volo.Abp.IdentityServer.Localization;
@@ -33,6 +32,10 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         CreateApiScopeDto,
         UpdateApiScopeDto>
     {
+        private IStringLocalizer<AbpUiNavigationResource> navigationLocalizer;
+
+        private AbpBlazorMessageLocalizerHelper<AbpIdentityServerResource> messageLocalizerHelper;
+
         [Inject]
         private IStringLocalizer<AbpUiNavigationResource> NavigationLocalizer
         {
@@ -49,10 +52,9 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
 
         private bool IsOwnedClaimType(AssignTabPanelItem x)
         {
-            // A claim counts as owned only when an entry with the same key exists and its Value
-            // flag is true; a matching key flagged false does not count, and an empty owned list
+            // A claim counts as owned when an owned entry has the same name; an empty owned list
             // always gives false.
-            return OwnedApiScopesClaimTypes.Any(ic => ic.Key == x.Key && ic.Value);
+            return OwnedApiScopesClaimTypes.Any(ic => ic.Name == x.Name);
         }
 
         private bool IsEditedApiScopePropertyExisted(ApiScopePropertyDto x)
@@ -132,7 +134,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
                 }
             );
 
-            return base.SetEntityActionsAsync();
+            return base.SetTableColumnsAsync();
         }
 
         private void BuildCardBody(RenderTreeBuilder builder)
@@ -153,7 +155,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         private void BuildFields(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Fields>(13);
-            builder.AddComponentParameter(14, "Horizontal", "true");
+            builder.AddComponentParameter(14, "Horizontal", true);
             builder.AddAttribute(15, "ChildContent", new RenderFragment(BuildAddons));
             builder.CloseComponent();
         }
@@ -254,7 +256,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             // tab survives re-renders.
             builder.AddComponentParameter(70, "SelectedTab", SelectedTab);
             builder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
-            builder.AddComponentParameter(72, "Mode", "TabsMode.LazyReload");
+            builder.AddComponentParameter(72, "Mode", TabsMode.LazyReload);
             builder.AddAttribute(73, "Items", new RenderFragment(BuildTabItems));
             builder.AddAttribute(83, "Content", new RenderFragment(BuildValidations));
             builder.CloseComponent();

@@ -21,8 +21,7 @@ using Microsoft.AspNetCore.Authorization;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/api-scopes")]
-[Authorize("IdentityServer.ApiScope")]
+[Authorize(IdentityServerPermissions.ApiScope.Default)]
 public partial class ApiScopesManagement : AbpCrudPageBase<
     IApiScopeAppService,
     ApiScopeWithDetailsDto,
@@ -43,9 +42,9 @@ public partial class ApiScopesManagement : AbpCrudPageBase<
     {
         LocalizationResource = typeof(AbpIdentityServerResource);
         ObjectMapperContext = typeof(AbpIdentityServerBlazorModule);
-        CreatePolicyName = "IdentityServer.ApiScope.Create";
-        UpdatePolicyName = "IdentityServer.ApiScope.Update";
-        DeletePolicyName = "IdentityServer.ApiScope.Delete";
+        CreatePolicyName = IdentityServerPermissions.ApiScope.Create;
+        UpdatePolicyName = IdentityServerPermissions.ApiScope.Update;
+        DeletePolicyName = IdentityServerPermissions.ApiScope.Delete;
     }
 
     protected override async Task OnInitializedAsync()
@@ -132,10 +131,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<
 
         // Drop already-owned claim types from the available list so a type never appears on both
         // sides of the assign panel. Matching is by exact name.
-        AllApiScopesClaimTypes.RemoveAll(r =>
-        {
-            return OwnedApiScopesClaimTypes.Any(a => a.Name == r.Name);
-        });
+        AllApiScopesClaimTypes.RemoveAll(IsOwnedClaimType);
 
         // Render the loaded claims and entity before showing the modal, so it does not open with
         // the previous scope's data.
@@ -171,11 +167,11 @@ public partial class ApiScopesManagement : AbpCrudPageBase<
             return;
         }
 
-        // A key that is already present is not added again and its existing value is kept. The
-        // same property instance is added each time, so a later add with a new key reuses it.
+        // A key that is already present is not added again and its existing value is kept. A copy
+        // of the draft is added and the draft starts blank again, so each add keeps its own entry.
         EditingEntity.Properties.AddIfNotContains(
             propertyDto => propertyDto.Key == EditingApiScopeProperty.Key,
-            () => EditingApiScopeProperty
+            TakeEditingProperty
         );
     }
 
@@ -216,8 +212,16 @@ public partial class ApiScopesManagement : AbpCrudPageBase<
 
     protected const string EntityTypeFullName = "Volo.Abp.IdentityServer.ApiScopes.ApiScope";
 
+    /// <summary>
+    /// Bound two-way to the claims tab's available list; the assign panel moves items between this
+    /// list and the owned list, so both change together.
+    /// </summary>
     protected List<AssignTabPanelItem> AllApiScopesClaimTypes = new List<AssignTabPanelItem>();
 
+    /// <summary>
+    /// Claim types currently assigned to the scope being edited, shown as the owned list in the
+    /// claims tab.
+    /// </summary>
     protected List<AssignTabPanelItem> OwnedApiScopesClaimTypes = new List<AssignTabPanelItem>();
 
     protected ApiScopePropertyDto EditingApiScopeProperty = new ApiScopePropertyDto();

@@ -1,0 +1,17 @@
+// Stand-in for the IdentityServer application layer and its database: registers the in-memory
+// app services, one store each for the application's lifetime.
+using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp.IdentityServer.ApiScope;
+using Volo.Abp.IdentityServer.ClaimType;
+
+namespace Volo.Abp.IdentityServer.InMemory;
+
+public static class InMemoryIdentityServerServiceCollectionExtensions
+{
+    public static IServiceCollection AddInMemoryIdentityServer(this IServiceCollection services)
+    {
+        services.AddSingleton<IIdentityServerClaimTypeAppService, InMemoryClaimTypeAppService>();
+        services.AddSingleton<IApiScopeAppService, InMemoryApiScopeAppService>();
+        return services;
+    }
+}
