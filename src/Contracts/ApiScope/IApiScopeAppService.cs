@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using Volo.Abp.Application.Services;
 using Volo.Abp.IdentityServer.ApiScope.Dtos;
 
@@ -7,4 +9,5 @@ namespace Volo.Abp.IdentityServer.ApiScope;
 public interface IApiScopeAppService
     : ICrudAppService<ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
 {
+    Task<List<ApiScopeWithDetailsDto>> GetAllListAsync();
 }
