@@ -1,5 +1,6 @@
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Volo.Abp.AspNetCore.Components.Web.Theming.Routing;
@@ -9,6 +10,9 @@ using Volo.Abp.IdentityServer.Blazor.Host.Components;
 using Volo.Abp.Modularity;
 
 var builder = WebApplication.CreateBuilder(args);
+
+// Serves the framework's scripts from the build output in every environment, not only Development.
+builder.WebHost.UseStaticWebAssets();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddAbpModule<HostModule>();
 
