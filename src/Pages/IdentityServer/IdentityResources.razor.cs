@@ -10,7 +10,6 @@ using Volo.Abp.BlazoriseUI;
 using Volo.Abp.IdentityServer.IdentityResource;
 using Volo.Abp.IdentityServer.IdentityResource.Dtos;
 using Volo.Abp.ObjectExtending;
-using Volo.Abp.PermissionManagement.Blazor.Components;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
 {
@@ -49,7 +48,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(299, "TextExpression", RuntimeHelpers.TypeCheck<Expression<Func<string>>>(() => EditingEntity.Description));
             // The feedback fragment is created once and cached in a static field, so every render
             // reuses the same delegate instead of allocating a new one.
-            builder.AddAttribute(300, "Feedback", ClaimMappings.SixthValidationErrorFragment ?? (ClaimMappings.SixthValidationErrorFragment = new RenderFragment(ClaimMappings.Instance.RenderSixthValidationError)));
+            builder.AddAttribute(300, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
             builder.CloseComponent();
         }
 

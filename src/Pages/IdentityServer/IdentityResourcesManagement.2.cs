@@ -77,7 +77,7 @@ public partial class IdentityResourcesManagement
         // Writing the chosen tab back to SelectedTab keeps the active tab selected when the page
         // re-renders.
         builder.AddComponentParameter(228, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, new Action<string>(OnSelectedTabChanged)));
-        builder.AddComponentParameter(229, "Mode", "TabsMode.LazyReload");
+        builder.AddComponentParameter(229, "Mode", TabsMode.LazyReload);
         builder.AddAttribute(230, "Items", new RenderFragment(BuildEditTabItems));
         // One Validations component wraps all three tab panels, so a single reference can check
         // every field on the form at once.
@@ -227,7 +227,7 @@ public partial class IdentityResourcesManagement
         // `??=` builds the feedback fragment once and stores it in a shared field. Later renders
         // pass the same delegate instance, which avoids handing the TextEdit a new parameter value
         // on every render.
-        builder.AddAttribute(268, "Feedback", ClaimMappings.FourthValidationErrorFragment ??= new RenderFragment(ClaimMappings.Instance.RenderFourthValidationError));
+        builder.AddAttribute(268, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -266,7 +266,7 @@ public partial class IdentityResourcesManagement
         // As with Name, the expression ties DisplayName to its validation messages.
         builder.AddComponentParameter(283, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.DisplayName));
         // Cached the same way as the Name feedback, so the fragment is shared across renders.
-        builder.AddAttribute(284, "Feedback", ClaimMappings.FifthValidationErrorFragment ??= new RenderFragment(ClaimMappings.Instance.RenderFifthValidationError));
+        builder.AddAttribute(284, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

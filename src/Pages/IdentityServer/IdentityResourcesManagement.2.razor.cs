@@ -96,10 +96,10 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         // TextExpression tells validation which model member this input edits; without it the
         // Validation wrapper cannot link errors to NewEntity.Name.
         builder.AddComponentParameter(105, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Name));
-        // The feedback fragment is created once and cached on the shared ClaimMappings holder, so
+        // The feedback fragment is created once and cached on the shared FeedbackFragmentCache holder, so
         // every render reuses the same delegate instead of allocating a new one; the ??= pattern
         // only builds it when the cached field is still null.
-        builder.AddAttribute(106, "Feedback", ClaimMappings.FirstValidationErrorFragment ?? (ClaimMappings.FirstValidationErrorFragment = new RenderFragment(ClaimMappings.Instance.RenderFirstValidationError)));
+        builder.AddAttribute(106, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -120,11 +120,11 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
     private void BuildDisplayNameField2(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.Field>(112);
-        builder.AddAttribute(113, "ChildContent", new RenderFragment(BuildDisplayNameFieldContent));
+        builder.AddAttribute(113, "ChildContent", new RenderFragment(BuildDisplayNameFieldContent2));
         builder.CloseComponent();
     }
 
-    private void BuildDisplayNameFieldContent(RenderTreeBuilder builder)
+    private void BuildDisplayNameFieldContent2(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.FieldLabel>(114);
         builder.AddAttribute(115, "ChildContent", new RenderFragment(BuildDisplayNameLabel));
@@ -137,7 +137,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddComponentParameter(121, "TextExpression", (Expression<Func<string>>)(() => NewEntity.DisplayName));
         // Uses its own cached fragment, separate from the Name field's, so each field renders its
         // own first error.
-        builder.AddAttribute(122, "Feedback", ClaimMappings.SecondValidationErrorFragment ?? (ClaimMappings.SecondValidationErrorFragment = new RenderFragment(ClaimMappings.Instance.RenderSecondValidationError)));
+        builder.AddAttribute(122, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -168,7 +168,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddComponentParameter(136, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewEntityDescription));
         builder.AddComponentParameter(137, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Description));
         // Third cached fragment, for Description errors only.
-        builder.AddAttribute(138, "Feedback", ClaimMappings.ThirdValidationErrorFragment ?? (ClaimMappings.ThirdValidationErrorFragment = new RenderFragment(ClaimMappings.Instance.RenderThirdValidationError)));
+        builder.AddAttribute(138, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -177,6 +177,10 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddContent(132, L["Description"].Value);
     }
 
+    /// <summary>
+    /// Writes straight into NewEntity, the create form's model; nothing is saved until the create
+    /// modal submits.
+    /// </summary>
     private void SetNewEntityDescription(string value)
     {
         NewEntity.Description = value;

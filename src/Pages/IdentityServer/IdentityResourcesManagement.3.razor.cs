@@ -13,15 +13,6 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
 public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
-    /// <summary>
-    /// Writes straight into NewEntity, the create form's model; nothing is saved until the create
-    /// modal submits.
-    /// </summary>
-    private void SetNewEntityDescription(string value)
-    {
-        NewEntity.Description = value;
-    }
-
     private void BuildEnabledCheckbox(RenderTreeBuilder builder)
     {
         // The sequence numbers passed to the builder must stay fixed and unique within this render

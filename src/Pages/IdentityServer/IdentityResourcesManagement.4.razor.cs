@@ -49,16 +49,6 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddContent(337, (string)L["ShowInDiscoveryDocument"]);
     }
 
-    private void SetOwnedIdentityClaimTypes(List<AssignTabPanelItem> value)
-    {
-        OwnedIdentityClaimTypes = value;
-    }
-
-    private void SetAllIdentityClaimTypes(List<AssignTabPanelItem> value)
-    {
-        AllIdentityClaimTypes = value;
-    }
-
     private void RenderPropertiesSection(RenderTreeBuilder builder)
     {
         builder.OpenElement(356, "h3");

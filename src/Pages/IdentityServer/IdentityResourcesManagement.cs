@@ -20,8 +20,6 @@ using BreadcrumbItem = Volo.Abp.BlazoriseUI.BreadcrumbItem;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/identity-resources")]
-[Authorize(AbpIdentityServerPermissions.IdentityResource.Default)]
 public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
     [Inject]
@@ -135,8 +133,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
     private void BuildFields(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Fields>(13);
-        // Horizontal is passed as the string "true", not a bool.
-        builder.AddComponentParameter(14, "Horizontal", "true");
+        builder.AddComponentParameter(14, "Horizontal", true);
         builder.AddAttribute(15, "ChildContent", (RenderFragment)BuildAddons);
         builder.CloseComponent();
     }
@@ -231,8 +228,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.OpenComponent<Tabs>(69);
         builder.AddComponentParameter(70, "SelectedTab", SelectedTab);
         builder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
-        // Mode is passed as the literal string "TabsMode.LazyReload", not the enum value.
-        builder.AddComponentParameter(72, "Mode", "TabsMode.LazyReload");
+        builder.AddComponentParameter(72, "Mode", TabsMode.LazyReload);
         builder.AddAttribute(73, "Items", (RenderFragment)BuildTabItems);
         builder.AddAttribute(83, "Content", (RenderFragment)BuildCreateTabsContent);
         builder.CloseComponent();
@@ -268,7 +264,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.OpenComponent<Validations>(84);
         builder.AddComponentParameter(85, "Model", NewEntity);
         builder.AddComponentParameter(86, "ValidateOnLoad", false);
-        builder.AddAttribute(87, "ChildContent", (RenderFragment)BuildCreateValidationsContent);
+        builder.AddAttribute(87, "ChildContent", (RenderFragment)BuildTabPanels);
         // The captured reference lets the page run validation on the create form; it is set each
         // time this component instance is created.
         builder.AddComponentReferenceCapture(190, SetCreateValidationsRef);

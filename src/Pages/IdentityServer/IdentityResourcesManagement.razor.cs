@@ -18,13 +18,12 @@ using Volo.Abp.IdentityServer.ClaimType.Dtos;
 using Volo.Abp.IdentityServer.IdentityResource;
 using Volo.Abp.IdentityServer.IdentityResource.Dtos;
 using Volo.Abp.IdentityServer.Localization;
-using Volo.Abp.PermissionManagement.Blazor.Components;
 using Volo.Abp.UI.Navigation.Localization.Resource;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Route("/identityserver/identity-resources")]
-[Authorize("IdentityServer.IdentityResource")]
+[Authorize(IdentityServerPermissions.IdentityResource.Default)]
 public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
     [Inject]
@@ -61,9 +60,9 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         SelectedTab = "info";
         LocalizationResource = typeof(AbpIdentityServerResource);
         ObjectMapperContext = typeof(AbpIdentityServerBlazorModule);
-        CreatePolicyName = "IdentityServer.IdentityResource.Create";
-        UpdatePolicyName = "IdentityServer.IdentityResource.Update";
-        DeletePolicyName = "IdentityServer.IdentityResource.Delete";
+        CreatePolicyName = IdentityServerPermissions.IdentityResource.Create;
+        UpdatePolicyName = IdentityServerPermissions.IdentityResource.Update;
+        DeletePolicyName = IdentityServerPermissions.IdentityResource.Delete;
 
         AllIdentityClaimTypes = new List<AssignTabPanelItem>();
         OwnedIdentityClaimTypes = new List<AssignTabPanelItem>();
@@ -170,6 +169,10 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         EditingEntity.Properties.Remove(identityResourceProperty);
     }
 
+    /// <summary>
+    /// Opens the edit modal on the info tab. The full resource is loaded again by Id rather than
+    /// taken from the grid row, so its assigned claim types are current.
+    /// </summary>
     protected override async Task OpenEditModalAsync(IdentityResourceWithDetailsDto entity)
     {
         IsEditModalOpened = true;
@@ -198,7 +201,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         // Owned claim types are taken out of the available list so a claim cannot appear on both
         // sides of the assign panel; the list was reloaded just above, so claims removed on an
         // earlier edit are restored first.
-        AllIdentityClaimTypes.RemoveAll(x => OwnedIdentityClaimTypes.Exists(o => o.Name == x.Name));
+        AllIdentityClaimTypes.RemoveAll(IsOwnedClaimType);
 
         // The render is requested before the modal opens so it shows the loaded entity and claim
         // lists.
