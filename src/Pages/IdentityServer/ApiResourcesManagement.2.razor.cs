@@ -8,14 +8,13 @@ using Volo.Abp.BlazoriseUI;
 using Volo.Abp.BlazoriseUI.Components;
 using Volo.Abp.IdentityServer.ApiResource;
 using Volo.Abp.IdentityServer.ApiResource.Dtos;
-using Volo.Abp.PermissionManagement.Blazor.Components;
 using Volo.Abp.AspNetCore.Components.Web.Extensibility.EntityActions;
+using Volo.Abp.AspNetCore.Components.Web.Extensibility.TableColumns;
 using Volo.Abp.IdentityServer.Blazor.Components;
 using Volo.Abp.AspNetCore.Components.Messages;
 using Volo.Abp.IdentityServer.Localization;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Localization;
-using Volo.Abp.AspNetCore.Components.Web.ExceptionHandling;
 using Volo.Abp.AspNetCore.Components.Web;
 using Volo.Abp.UI.Navigation.Localization.Resource;
 using Microsoft.AspNetCore.Components;
@@ -25,8 +24,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/api-resources")]
-[Authorize("IdentityServer.ApiResource")]
 public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
     [Inject]
@@ -43,38 +40,19 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         set => messageLocalizer = value;
     }
 
-    protected override async Task OnInitializedAsync()
-    {
-        await base.OnInitializedAsync();
-    }
-
-    protected override Task OpenCreateModalAsync()
-    {
-        return base.OpenCreateModalAsync();
-    }
-
-    protected override async Task OnCreatedEntityAsync()
-    {
-        await base.OnCreatedEntityAsync();
-    }
-
     protected override Task OnUpdatingEntityAsync()
     {
-        // Only claim types marked as assigned are sent. The list is rebuilt from scratch, so an
-        // unticked type is dropped from the resource rather than kept from the loaded entity.
-        EditingEntity.UserClaims = OwnedApiResourceClaimTypes.Where(x => x.IsAssigned).Select(x => new ApiResourceClaimDto { Type = x.Name }).ToList();
+        // The owned claim types are sent. The list is rebuilt from scratch, so a type moved back to
+        // the available side is dropped from the resource rather than kept from the loaded entity.
+        EditingEntity.UserClaims = OwnedApiResourceClaimTypes.Select(x => new ApiResourceClaimDto { Type = x.Name }).ToList();
         // Scopes are rebuilt wholesale from the editor's strings, so removing one here removes it
         // from the update.
         EditingEntity.Scopes = EditingScopes.Select(x => new ApiResourceScopeDto { Scope = x }).ToList();
+        EditingEntity.ShowInDiscoveryDocument = EditingApiResourceShowInDiscoveryDocument;
 
         // The base update runs after both lists are copied onto EditingEntity, so the update DTO
         // it sends carries the edited claims and scopes.
         return base.OnUpdatingEntityAsync();
-    }
-
-    protected override async Task OnUpdatedEntityAsync()
-    {
-        await base.OnUpdatedEntityAsync();
     }
 
     protected virtual void OnSelectedTabChanged(string name)
@@ -170,11 +148,11 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
 
     protected async override ValueTask SetTableColumnsAsync()
     {
-        Columns.Add(new TableColumn { Title = L["DisplayName"], Data = nameof(ApiResourceWithDetailsDto.DisplayName) });
-        Columns.Add(new TableColumn { Title = L["Description"], Data = nameof(ApiResourceWithDetailsDto.Description) });
+        ApiResourcesManagementTableColumns.Add(new TableColumn { Title = L["DisplayName"], Data = nameof(ApiResourceWithDetailsDto.DisplayName) });
+        ApiResourcesManagementTableColumns.Add(new TableColumn { Title = L["Description"], Data = nameof(ApiResourceWithDetailsDto.Description) });
 
         // These columns are added before the base call, so they come ahead of anything the base
-        // adds to Columns.
+        // adds to the list.
         await base.SetTableColumnsAsync();
     }
 
@@ -195,7 +173,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
     private void BuildHorizontalField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Fields>(13);
-        builder.AddComponentParameter(14, "Horizontal", "true");
+        builder.AddComponentParameter(14, "Horizontal", true);
         builder.AddAttribute(15, "ChildContent", (RenderFragment)BuildAddons);
         builder.CloseComponent();
     }
@@ -292,9 +270,9 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // the page's field.
         builder.AddComponentParameter(70, "SelectedTab", SelectedTab);
         builder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
-        builder.AddComponentParameter(72, "Mode", "TabsMode.LazyReload");
+        builder.AddComponentParameter(72, "Mode", TabsMode.LazyReload);
         builder.AddAttribute(73, "Items", (RenderFragment)BuildTabItems);
-        builder.AddAttribute(83, "Content", (RenderFragment)RenderEditForm);
+        builder.AddAttribute(83, "Content", (RenderFragment)RenderCreateForm);
         builder.CloseComponent();
     }
 

@@ -218,7 +218,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // no options and Type keeps whatever value it already had.
         foreach (var item in SelectSecretTypeItems)
         {
-            SelectItemFactory.AddSelectItemLite<string>(builder, 378, 379, item.Value, 380, itemBuilder =>
+            SelectItemFactory.AddSelectItemCompact<string>(builder, 378, 379, item.Value, 380, itemBuilder =>
             {
                 itemBuilder.AddContent(381, item.Name);
             });

@@ -9,16 +9,8 @@ using Volo.Abp.IdentityServer.ApiResource.Dtos;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Authorize("IdentityServer.ApiResource")]
-[Microsoft.AspNetCore.Components.Route("/identityserver/api-resources")]
 public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
-    /// <summary>
-    /// Holds the key and value typed into the Properties tab before they are added to the editing
-    /// entity's property list.
-    /// </summary>
-    protected ApiResourcePropertyDto EditingApiResourceProperty;
-
     /// <summary>
     /// Takes untyped row data, which must be an ApiResourceWithDetailsDto for the cast to succeed.
     /// </summary>

@@ -129,9 +129,9 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         builder.AddComponentParameter(272, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingDisplayName));
         builder.AddComponentParameter(273, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.DisplayName));
         // The feedback fragment is built once and kept in a shared static slot, so every render
-        // reuses the same delegate instead of allocating a new one; each field has its own slot
-        // (fifth, sixth, seventh) and they must not be swapped.
-        builder.AddAttribute(274, "Feedback", FeedbackFragmentCache.FifthValidationFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderFifthValidationError));
+        // reuses the same delegate instead of allocating a new one; each field renders it within
+        // its own validation.
+        builder.AddAttribute(274, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -162,8 +162,8 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         builder.AddComponentParameter(287, "Text", EditingEntity.Description);
         builder.AddComponentParameter(288, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingDescription));
         builder.AddComponentParameter(289, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.Description));
-        // Reuses the cached sixth feedback fragment, in the same way as display name.
-        builder.AddAttribute(290, "Feedback", FeedbackFragmentCache.SixthValidationFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderSixthValidationError));
+        // Reuses the cached feedback fragment, in the same way as display name.
+        builder.AddAttribute(290, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -196,8 +196,8 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         builder.AddComponentParameter(303, "Text", EditingEntity.AllowedAccessTokenSigningAlgorithms);
         builder.AddComponentParameter(304, "TextChanged", EventCallback.Factory.Create<string>(this, SetAllowedAccessTokenSigningAlgorithms2));
         builder.AddComponentParameter(305, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.AllowedAccessTokenSigningAlgorithms));
-        // Reuses the cached seventh feedback fragment, in the same way as display name.
-        builder.AddAttribute(306, "Feedback", FeedbackFragmentCache.SeventhValidationFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderSeventhValidationError));
+        // Reuses the cached feedback fragment, in the same way as display name.
+        builder.AddAttribute(306, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

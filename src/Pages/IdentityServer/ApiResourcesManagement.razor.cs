@@ -25,8 +25,7 @@ using Volo.Abp.UI.Navigation.Localization.Resource;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Route("/identityserver/api-resources")]
-[Authorize("IdentityServer.ApiResource")]
+[Authorize(IdentityServerPermissions.ApiResource.Default)]
 public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
     protected string SelectedTab = "info";
@@ -40,9 +39,20 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
     [Inject]
     protected IUiMessageService UiMessageService { get; set; } = default!;
 
+    /// <summary>
+    /// Claim types not yet owned, bound two-way to the claims tab's available list.
+    /// </summary>
     protected List<AssignTabPanelItem> AllApiResourceClaimTypes;
+    /// <summary>
+    /// Both lists are replaced wholesale by the claims panel's change callbacks, and the create and
+    /// edit modals share them.
+    /// </summary>
     protected List<AssignTabPanelItem> OwnedApiResourceClaimTypes;
     protected List<NameValue> SelectScopeItems = new();
+    /// <summary>
+    /// Holds the key and value typed into the Properties tab before they are added to the editing
+    /// entity's property list.
+    /// </summary>
     protected ApiResourcePropertyDto EditingApiResourceProperty;
     protected ApiResourceSecretDto EditingApiResourceSecret;
     protected List<NameValue> SelectSecretTypeItems;
@@ -67,6 +77,9 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
 
     protected bool IsCreateModalOpened { get; set; }
 
+    /// <summary>
+    /// Gates rendering of the edit modal content.
+    /// </summary>
     protected bool IsEditModalOpened { get; set; }
 
     public ApiResourcesManagement()
@@ -74,9 +87,9 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         LocalizationResource = typeof(AbpIdentityServerResource);
         ObjectMapperContext = typeof(AbpIdentityServerBlazorModule);
 
-        CreatePolicyName = "IdentityServer.ApiResource.Create";
-        UpdatePolicyName = "IdentityServer.ApiResource.Update";
-        DeletePolicyName = "IdentityServer.ApiResource.Delete";
+        CreatePolicyName = IdentityServerPermissions.ApiResource.Create;
+        UpdatePolicyName = IdentityServerPermissions.ApiResource.Update;
+        DeletePolicyName = IdentityServerPermissions.ApiResource.Delete;
 
         // The display text is the first argument and the stored secret type is the second.
         SelectSecretTypeItems = new List<NameValue>()
@@ -89,14 +102,14 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         EditingApiResourceProperty = new ApiResourcePropertyDto();
         EditingApiResourceSecret = new ApiResourceSecretDto
         {
-            Type = "Shared Secret"
+            Type = "SharedSecret"
         };
         EditingScopes = new List<string>();
     }
 
     protected override async Task OnInitializedAsync()
     {
-        await InitializePageAsync();
+        await base.OnInitializedAsync();
         await GetAllIdentityClaimTypes();
 
         var items = await ApiScopeAppService.GetAllListAsync();
@@ -120,12 +133,12 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // that an earlier edit removed from the available list.
         OwnedApiResourceClaimTypes.Clear();
         await GetAllIdentityClaimTypes();
-        await ShowCreateModalAsync();
+        await base.OpenCreateModalAsync();
     }
 
     protected override async Task OnCreatedEntityAsync()
     {
-        await HandleCreatedEntityAsync();
+        await base.OnCreatedEntityAsync();
         IsCreateModalOpened = false;
     }
 
@@ -153,11 +166,11 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         OnSelectedTabChanged("info");
         await GetAllIdentityClaimTypes();
         // Resets the secret and property input rows so text typed for another resource does not
-        // carry over. Each new secret defaults to the "Shared Secret" type.
+        // carry over. Each new secret defaults to the "SharedSecret" type.
         EditingApiResourceProperty = new ApiResourcePropertyDto();
         EditingApiResourceSecret = new ApiResourceSecretDto
         {
-            Type = "Shared Secret"
+            Type = "SharedSecret"
         };
         EditingApiResourceName = entity.Name;
         EditingApiResourceShowInDiscoveryDocument = entity.ShowInDiscoveryDocument;
@@ -191,7 +204,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
 
     protected override async Task OnUpdatedEntityAsync()
     {
-        await HandleUpdatedEntityAsync();
+        await base.OnUpdatedEntityAsync();
         IsEditModalOpened = false;
     }
 
