@@ -20,6 +20,21 @@ namespace System.Collections.Generic
 {
     public static class AbpCollectionExtensions
     {
+        /// <summary>Adds the item unless the collection already holds it.</summary>
+        public static bool AddIfNotContains<T>(this ICollection<T> source, T item)
+        {
+            return source.AddIfNotContains(x => EqualityComparer<T>.Default.Equals(x, item), () => item);
+        }
+
+        /// <summary>Removes each of the items from the collection.</summary>
+        public static void RemoveAll<T>(this ICollection<T> source, IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                source.Remove(item);
+            }
+        }
+
         /// <summary>Adds the item that itemFactory makes unless an item matches predicate.</summary>
         public static bool AddIfNotContains<T>(this ICollection<T> source, Func<T, bool> predicate, Func<T> itemFactory)
         {

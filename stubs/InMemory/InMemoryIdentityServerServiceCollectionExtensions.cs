@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.IdentityServer.ApiResource;
 using Volo.Abp.IdentityServer.ApiScope;
 using Volo.Abp.IdentityServer.ClaimType;
+using Volo.Abp.IdentityServer.Client;
 using Volo.Abp.IdentityServer.IdentityResource;
 
 namespace Volo.Abp.IdentityServer.InMemory;
@@ -16,6 +17,7 @@ public static class InMemoryIdentityServerServiceCollectionExtensions
         services.AddSingleton<IApiScopeAppService, InMemoryApiScopeAppService>();
         services.AddSingleton<IApiResourceAppService, InMemoryApiResourceAppService>();
         services.AddSingleton<IIdentityResourceAppService, InMemoryIdentityResourceAppService>();
+        services.AddSingleton<IClientAppService, InMemoryClientAppService>();
         return services;
     }
 }

@@ -19,6 +19,10 @@ public class ClientWithDetailsDto : ExtensibleEntityDto<Guid>
 
     public bool Enabled { get; set; }
 
+    public string ProtocolType { get; set; }
+
+    public string ClientClaimsPrefix { get; set; }
+
     public bool RequireClientSecret { get; set; }
 
     public bool RequireConsent { get; set; }
@@ -95,6 +99,18 @@ public class CreateClientDto : ExtensibleObject
     public string LogoUri { get; set; }
 
     public bool RequireConsent { get; set; }
+
+    public bool Enabled { get; set; }
+
+    public string ProtocolType { get; set; }
+
+    public bool RequireClientSecret { get; set; }
+
+    public bool AllowOfflineAccess { get; set; }
+
+    public bool AllowRememberConsent { get; set; }
+
+    public string ClientClaimsPrefix { get; set; }
 
     public string CallbackUrl { get; set; }
 

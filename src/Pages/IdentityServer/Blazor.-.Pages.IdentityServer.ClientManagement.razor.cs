@@ -178,23 +178,18 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             }
         }
 
-        private void SetEditValidationsRef(object value)
+        private void SetCreateValidationsRef(object value)
         {
             // Called with the component reference once it exists; the cast throws if anything but
             // a Validations instance is passed.
-            EditValidationsRef = (Validations)value;
+            CreateValidationsRef = (Validations)value;
         }
 
-        private void BuildCancelButton(RenderTreeBuilder builder)
+        private void RenderPermissionManagementModal(RenderTreeBuilder builder)
         {
-            builder.AddContent(1621, (string)L["Cancel"]);
-        }
-
-        private void SetEditModal(object value)
-        {
-            // Captures the edit Modal reference so the page can open and close it; the cast throws
-            // on any other type.
-            EditModal = (Modal)value;
+            builder.OpenComponent<Volo.Abp.PermissionManagement.Blazor.Components.PermissionManagementModal>(1622);
+            builder.AddComponentReferenceCapture(1623, SetPermissionManagementModal);
+            builder.CloseComponent();
         }
 
         private void SetPermissionManagementModal(object value)

@@ -265,7 +265,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         {
             // All options share the same sequence numbers, so entries are matched between renders
             // by position in the list.
-            SelectItemRenderers.AddSelectOption<string>(builder, 964, 965, item.Value, 966, optionBuilder =>
+            SelectItemRenderers.AddSelectItem<string>(builder, 964, 965, item.Value, 966, optionBuilder =>
             {
                 optionBuilder.AddContent(967, item.Name);
             });

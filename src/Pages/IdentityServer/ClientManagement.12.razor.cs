@@ -82,16 +82,6 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         }
     }
 
-    private void SetAssignedIdentityResources(List<AssignTabPanelItem> items)
-    {
-        AssignedIdentityResources = items;
-    }
-
-    private void SetAllIdentityResources(List<AssignTabPanelItem> items)
-    {
-        AllIdentityResources = items;
-    }
-
     /// <summary>
     /// Header plus a two-column row: the resources assigned to the client on the left, the
     /// unassigned ones on the right.
@@ -354,7 +344,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(1171, "ValueExpression", valueExpression);
         // The feedback fragment is created once and kept in a static cache. Every render then
         // passes the same delegate instance instead of allocating a new one.
-        builder.AddAttribute(1172, "Feedback", FeedbackFragmentCache.CachedRenderFragment18 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1173));
+        builder.AddAttribute(1172, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

@@ -40,7 +40,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(1187, "ValueExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<int>>>(() => EditingEntity.AccessTokenType));
         // The feedback fragment is built once, stored in the shared cache, and reused on every
         // later render instead of being allocated each time.
-        builder.AddAttribute(1188, "Feedback", FeedbackFragmentCache.CachedRenderFragment19 ?? (FeedbackFragmentCache.CachedRenderFragment19 = new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1189)));
+        builder.AddAttribute(1188, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -73,7 +73,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(1201, "Value", RuntimeHelpers.TypeCheck<int?>(EditingEntity.ConsentLifetime));
         builder.AddComponentParameter(1202, "ValueChanged", RuntimeHelpers.TypeCheck<EventCallback<int?>>(EventCallback.Factory.Create<int?>(this, RuntimeHelpers.CreateInferredEventCallback<int?>(this, SetConsentLifetime, EditingEntity.ConsentLifetime))));
         builder.AddComponentParameter(1203, "ValueExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<int?>>>(() => EditingEntity.ConsentLifetime));
-        builder.AddAttribute(1204, "Feedback", FeedbackFragmentCache.CachedRenderFragment20 ?? (FeedbackFragmentCache.CachedRenderFragment20 = new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1205)));
+        builder.AddAttribute(1204, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -109,7 +109,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(1217, "Text", RuntimeHelpers.TypeCheck<string>(EditingEntity.PairWiseSubjectSalt));
         builder.AddComponentParameter(1218, "TextChanged", RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetPairWiseSubjectSalt, EditingEntity.PairWiseSubjectSalt))));
         builder.AddComponentParameter(1219, "TextExpression", RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => EditingEntity.PairWiseSubjectSalt));
-        builder.AddAttribute(1220, "Feedback", FeedbackFragmentCache.CachedRenderFragment21 ?? (FeedbackFragmentCache.CachedRenderFragment21 = new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1221)));
+        builder.AddAttribute(1220, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

@@ -7,15 +7,10 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Volo.Abp.BlazoriseUI;
 using Volo.Abp.IdentityServer.Client;
 using Volo.Abp.IdentityServer.Client.Dtos;
-using Volo.Abp.IdentityServer.Permissions;
 using Volo.Abp.PermissionManagement.Blazor.Components;
-using Volo.Abp.Uow;
-using static Volo.Abp.IdentityServer.IdentityServerConsts;
 
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
-[Authorize("IdentityServer.Client")]
-[Route("/identityserver/clients")]
 public partial class ClientManagement : AbpCrudPageBase<
     IClientAppService,
     ClientWithDetailsDto,
@@ -74,8 +69,8 @@ public partial class ClientManagement : AbpCrudPageBase<
         // field.
         builder.AddComponentParameter(1244, "ValueExpression", (Expression<Func<int?>>)(() => EditingEntity.UserSsoLifetime));
         // The feedback fragment is created once and cached in a shared static slot; each field
-        // uses its own slot and builder method.
-        builder.AddAttribute(1245, "Feedback", FeedbackFragmentCache.CachedRenderFragment22 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1246));
+        // renders it within its own validation.
+        builder.AddAttribute(1245, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -110,7 +105,7 @@ public partial class ClientManagement : AbpCrudPageBase<
         builder.AddComponentParameter(1258, "Text", EditingEntity.UserCodeType);
         builder.AddComponentParameter(1259, "TextChanged", EventCallback.Factory.Create<string>(this, SetUserCodeType));
         builder.AddComponentParameter(1260, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.UserCodeType));
-        builder.AddAttribute(1261, "Feedback", FeedbackFragmentCache.CachedRenderFragment23 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1262));
+        builder.AddAttribute(1261, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -143,7 +138,7 @@ public partial class ClientManagement : AbpCrudPageBase<
         builder.AddComponentParameter(1274, "Value", EditingEntity.DeviceCodeLifetime);
         builder.AddComponentParameter(1275, "ValueChanged", EventCallback.Factory.Create<int>(this, SetDeviceCodeLifetime));
         builder.AddComponentParameter(1276, "ValueExpression", (Expression<Func<int>>)(() => EditingEntity.DeviceCodeLifetime));
-        builder.AddAttribute(1277, "Feedback", FeedbackFragmentCache.CachedRenderFragment24 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError1278));
+        builder.AddAttribute(1277, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

@@ -99,7 +99,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // is what SetGrantType receives, and Name is only the visible text.
         foreach (var grantType in SelectGrantTypeItems)
         {
-            SelectItemRenderers.AddItemOption<string>(x, 1425, 1426, grantType.Value, 1427, (RenderFragment)(delegate (RenderTreeBuilder x4)
+            SelectItemRenderers.AddSelectItem<string>(x, 1425, 1426, grantType.Value, 1427, (RenderFragment)(delegate (RenderTreeBuilder x4)
             {
                 x4.AddContent(1428, grantType.Name);
             })
@@ -396,7 +396,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void BuildPropertyKeyField(RenderTreeBuilder x)
     {
         x.OpenComponent<Blazorise.Field>(1542);
-        x.AddAttribute(1543, "ChildContent", (RenderFragment)BuildPropertyKeyEditor);
+        x.AddAttribute(1543, "ChildContent", (RenderFragment)BuildKeyFieldBody);
         x.CloseComponent();
     }
 }

@@ -87,11 +87,6 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void RenderCreateButtonText(RenderTreeBuilder builder)
-        {
-            builder.AddContent(62, L["Create"].Value);
-        }
-
         private void RenderClientTabs(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Tabs>(69);
@@ -99,7 +94,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             // chosen tab survives re-renders of the dialog.
             builder.AddComponentParameter(70, "SelectedTab", CreateClientSelectedTab);
             builder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnCreateClientSelectedTabChanged));
-            builder.AddComponentParameter(72, "Mode", "TabsMode.LazyReload");
+            builder.AddComponentParameter(72, "Mode", TabsMode.LazyReload);
             // Items renders the clickable headers and Content renders the panels. Each Tab Name
             // must match a TabPanel Name exactly, for example "basic", "uris" or
             // "identityResources", or the header selects nothing.
@@ -233,14 +228,14 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             // Both lists must be written back. Moving an item changes both the assigned list and
             // the available list, and updating only one would show the item in both lists or in
             // neither.
-            builder.AddComponentParameter(389, "AssignedItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAssignedIdentityResources2));
+            builder.AddComponentParameter(389, "AssignedItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAssignedIdentityResources));
             builder.AddComponentParameter(390, "AvailableItems", AllIdentityResources);
-            builder.AddComponentParameter(391, "AvailableItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAllIdentityResources2));
+            builder.AddComponentParameter(391, "AvailableItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAllIdentityResources));
             builder.CloseComponent();
             builder.AddMarkupContent(392, "\r\n                                    ");
             builder.OpenComponent<TabPanel>(393);
             builder.AddComponentParameter(394, "Name", "apiResources");
-            builder.AddAttribute(395, "ChildContent", (RenderFragment)RenderApiResourcesSection);
+            builder.AddAttribute(395, "ChildContent", (RenderFragment)BuildApiResourcesTab);
             builder.CloseComponent();
         }
 

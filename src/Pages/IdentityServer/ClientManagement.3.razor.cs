@@ -39,7 +39,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(132, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientId));
         // The ??= builds the feedback fragment once and reuses the cached instance on every
         // render, so this field does not allocate a new delegate each time it is drawn.
-        builder.AddAttribute(133, "Feedback", FeedbackFragmentCache.CachedRenderFragment2 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError134));
+        builder.AddAttribute(133, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -77,7 +77,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(147, "Text", NewEntity.ClientName);
         builder.AddComponentParameter(148, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientName));
         builder.AddComponentParameter(149, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientName));
-        builder.AddAttribute(150, "Feedback", FeedbackFragmentCache.CachedRenderFragment3 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError151));
+        builder.AddAttribute(150, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -111,7 +111,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(163, "Text", NewEntity.Description);
         builder.AddComponentParameter(164, "TextChanged", EventCallback.Factory.Create<string>(this, SetDescription));
         builder.AddComponentParameter(165, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Description));
-        builder.AddAttribute(166, "Feedback", FeedbackFragmentCache.CachedRenderFragment4 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError167));
+        builder.AddAttribute(166, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -142,7 +142,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(179, "Text", NewEntity.ClientUri);
         builder.AddComponentParameter(180, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientUri));
         builder.AddComponentParameter(181, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientUri));
-        builder.AddAttribute(182, "Feedback", FeedbackFragmentCache.CachedRenderFragment5 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError183));
+        builder.AddAttribute(182, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

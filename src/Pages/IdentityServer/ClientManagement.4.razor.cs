@@ -35,7 +35,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(197, "TextExpression", (Expression<Func<string>>)(() => NewEntity.LogoUri));
         // The feedback fragment is created once and stored in the shared cache, so every render
         // reuses the same delegate instance and the diff sees no parameter change for Feedback.
-        builder.AddAttribute(198, "Feedback", FeedbackFragmentCache.CachedRenderFragment6 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError199));
+        builder.AddAttribute(198, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -109,7 +109,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(230, "TextExpression", (Expression<Func<string>>)(() => NewEntity.CallbackUrl));
         // Same cached-fragment rule as the logo field: the fragment is built once and then reused
         // on later renders.
-        builder.AddAttribute(231, "Feedback", FeedbackFragmentCache.CachedRenderFragment7 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError232));
+        builder.AddAttribute(231, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -140,9 +140,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(244, "Text", NewEntity.LogoutUrl);
         builder.AddComponentParameter(245, "TextChanged", EventCallback.Factory.Create<string>(this, SetLogoutUrl));
         builder.AddComponentParameter(246, "TextExpression", (Expression<Func<string>>)(() => NewEntity.LogoutUrl));
-        // The logout field uses its own cache slot; sharing a slot with the callback field would
-        // show that field's fragment here.
-        builder.AddAttribute(247, "Feedback", FeedbackFragmentCache.CachedRenderFragment8 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError248));
+        builder.AddAttribute(247, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -169,7 +167,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
             builder.OpenComponent<Table>(325);
             builder.AddComponentParameter(326, "hoverable-rows", "true");
             builder.AddComponentParameter(327, "responsive-sm", "true");
-            builder.AddAttribute(328, "ChildContent", new RenderFragment(RenderClientSecretsTable));
+            builder.AddAttribute(328, "ChildContent", new RenderFragment(BuildClientSecretsTable2));
             builder.CloseComponent();
         }
     }
@@ -196,7 +194,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // Clicking runs AddClientSecret with this component as the callback target, so the
         // component rerenders after the handler returns.
         builder.AddComponentParameter(319, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddClientSecret));
-        builder.AddAttribute(320, "ChildContent", new RenderFragment(RenderAddNewButtonContent));
+        builder.AddAttribute(320, "ChildContent", new RenderFragment(BuildAddNewSecretButtonContent));
         builder.CloseComponent();
     }
 
@@ -205,12 +203,12 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.OpenComponent<Column>(260);
         // Two half-width columns split the secret inputs side by side within the row.
         builder.AddComponentParameter(261, "size", "_6");
-        builder.AddAttribute(262, "ChildContent", new RenderFragment(RenderSecretFields));
+        builder.AddAttribute(262, "ChildContent", new RenderFragment(BuildClientSecretTypeAndValueFields2));
         builder.CloseComponent();
         builder.AddMarkupContent(289, "\r\n                                                    ");
         builder.OpenComponent<Column>(290);
         builder.AddComponentParameter(291, "size", "_6");
-        builder.AddAttribute(292, "ChildContent", new RenderFragment(RenderSecretDetailFields));
+        builder.AddAttribute(292, "ChildContent", new RenderFragment(BuildClientSecretDescriptionAndExpirationFields));
         builder.CloseComponent();
     }
 }

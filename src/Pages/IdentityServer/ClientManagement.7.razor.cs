@@ -125,8 +125,8 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(621, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.ClientName));
         // The feedback fragment is created once and stored in a static cache slot with ??=. Every
         // render then passes the same delegate instance, so Blazor sees the parameter as
-        // unchanged. Each field has its own cache slot, so slots must not be shared.
-        builder.AddAttribute(622, "Feedback", FeedbackFragmentCache.CachedRenderFragment9 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError623));
+        // unchanged.
+        builder.AddAttribute(622, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -165,7 +165,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // This ties validation messages to Description. The expression must point to the same
         // property that SetDescription2 writes.
         builder.AddComponentParameter(637, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.Description));
-        builder.AddAttribute(638, "Feedback", FeedbackFragmentCache.CachedRenderFragment10 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError639));
+        builder.AddAttribute(638, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -201,13 +201,8 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // This expression must match the property written by SetClientUri2. If they differ, errors
         // would appear under a field whose value isn't the one being validated.
         builder.AddComponentParameter(653, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.ClientUri));
-        builder.AddAttribute(654, "Feedback", FeedbackFragmentCache.CachedRenderFragment11 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError655));
+        builder.AddAttribute(654, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
-    }
-
-    private void RenderClientUriLabel(RenderTreeBuilder builder)
-    {
-        builder.AddContent(648, L["ClientUri"]);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(669, "TextExpression", RuntimeHelpers.TypeCheck<Expression<Func<string>>>(() => EditingEntity.LogoUri));
         // Sequence numbers are fixed per call site so the renderer can match frames between
         // renders; a new frame needs a number unused elsewhere in this tree, never a computed one.
-        builder.AddAttribute(670, "Feedback", FeedbackFragmentCache.CachedRenderFragment12 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError671));
+        builder.AddAttribute(670, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

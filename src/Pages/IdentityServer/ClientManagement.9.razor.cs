@@ -64,7 +64,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // The fragment is created once and kept in the cache. Every render then passes the same
         // delegate instance, so the parameter compares equal and the feedback child does not
         // re-render for that reason alone.
-        builder.AddAttribute(731, "Feedback", FeedbackFragmentCache.CachedRenderFragment13 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError732));
+        builder.AddAttribute(731, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 
@@ -121,9 +121,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(753, "Text", EditingEntity.BackChannelLogoutUri);
         builder.AddComponentParameter(754, "TextChanged", EventCallback.Factory.Create<string>(this, SetBackChannelLogoutUri));
         builder.AddComponentParameter(755, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.BackChannelLogoutUri));
-        // This uses a different cache slot from the front-channel field. If both fields shared one
-        // delegate, the wrong validation fragment would be reused.
-        builder.AddAttribute(756, "Feedback", FeedbackFragmentCache.CachedRenderFragment14 ??= new RenderFragment(FeedbackFragmentCache.Instance.BuildValidationError757));
+        builder.AddAttribute(756, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
     }
 

@@ -28,7 +28,6 @@ using Volo.Abp.AspNetCore.Components.Web.Theming.PageToolbars;
 namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize(IdentityServerPermissions.Client.Default)]
-[Route("/identityserver/clients")]
 public partial class ClientManagement : AbpCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
 {
     protected const string PermissionProviderName = "C";

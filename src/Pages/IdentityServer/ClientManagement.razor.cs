@@ -181,6 +181,10 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         return Task.CompletedTask;
     }
 
+    private IStringLocalizer<AbpUiNavigationResource> navigationLocalizer;
+
+    private AbpBlazorMessageLocalizerHelper<AbpIdentityServerResource> messageLocalizerHelper;
+
     [Inject]
     private IStringLocalizer<AbpUiNavigationResource> UiNavigationLocalizer
     {
@@ -243,7 +247,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
                 {
                     // The page is re-rendered before the permissions modal opens.
                     await InvokeAsync(StateHasChanged);
-                    await OpenPermissionsModalAsync(x);
+                    await OpenPermissionsModalAsync(x.As<ClientWithDetailsDto>());
                 }
             },
             new EntityAction
@@ -255,6 +259,14 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
             },
         ]);
         return base.SetEntityActionsAsync();
+    }
+
+    /// <summary>
+    /// The client's permissions are granted to the provider "C" under the client's id.
+    /// </summary>
+    protected virtual Task OpenPermissionsModalAsync(ClientWithDetailsDto entity)
+    {
+        return PermissionManagementModal.OpenAsync(PermissionProviderName, entity.ClientId);
     }
 
     /// <summary>
@@ -335,7 +347,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void BuildFields(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.Fields>(13);
-        builder.AddComponentParameter(14, "Horizontal", "true");
+        builder.AddComponentParameter(14, "Horizontal", true);
         builder.AddAttribute(15, "ChildContent", new RenderFragment(BuildAddons));
         builder.CloseComponent();
     }
@@ -355,7 +367,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     {
         builder.OpenComponent<Blazorise.Addon>(18);
         builder.AddComponentParameter(19, "AddonType", Blazorise.AddonType.Start);
-        builder.AddAttribute(20, "ChildContent", new RenderFragment(BuildStartAddonContent));
+        builder.AddAttribute(20, "ChildContent", new RenderFragment(RenderSearchField));
         builder.CloseComponent();
         builder.AddMarkupContent(27, "\r\n                    ");
         builder.OpenComponent<Blazorise.Addon>(28);

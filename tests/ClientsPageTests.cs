@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using AngleSharp.Dom;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp.Authorization.Permissions;
+using Volo.Abp.IdentityServer.ApiResource;
+using Volo.Abp.IdentityServer.ApiResource.Dtos;
+using Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
+using Volo.Abp.IdentityServer.Client;
+using Volo.Abp.IdentityServer.Client.Dtos;
+using Volo.Abp.IdentityServer.IdentityResource;
+using Xunit;
+
+namespace Volo.Abp.IdentityServer.Blazor.Tests;
+
+public class ClientsPageTests
+{
+    private static readonly string[] AllPermissions =
+    {
+        IdentityServerPermissions.Client.Default, IdentityServerPermissions.Client.Create,
+        IdentityServerPermissions.Client.Update, IdentityServerPermissions.Client.Delete,
+        IdentityServerPermissions.Client.ManagePermissions
+    };
+
+    private static (BunitContext, IClientAppService) Create(params string[] permissions)
+    {
+        var context = TestHost.Create(permissions.Length == 0 ? AllPermissions : permissions);
+        return (context, context.Services.GetRequiredService<IClientAppService>());
+    }
+
+    /// <summary>The identity resources "openid", "profile", ..., and API resources "orders" and "stock" with two scopes each.</summary>
+    private static async Task SeedResources(BunitContext context)
+    {
+        await context.Services.GetRequiredService<IIdentityResourceAppService>().CreateStandardResourcesAsync();
+        var apiResources = context.Services.GetRequiredService<IApiResourceAppService>();
+        foreach (var name in new[] { "orders", "stock" })
+        {
+            var resource = await apiResources.CreateAsync(new CreateApiResourceDto { Name = name, DisplayName = name + " API" });
+            await apiResources.UpdateAsync(resource.Id, new UpdateApiResourceDto
+            {
+                DisplayName = name + " API",
+                Scopes = { new ApiResourceScopeDto { Scope = name + ".read" }, new ApiResourceScopeDto { Scope = name + ".write" } }
+            });
+        }
+    }
+
+    private static Task<ClientWithDetailsDto> Seed(IClientAppService service, string clientId) =>
+        service.CreateAsync(new CreateClientDto { ClientId = clientId, ClientName = clientId + " app" });
+
+    private static string[] Rows(IRenderedComponent<ClientManagement> page) =>
+        page.FindAll(".card-body tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
+
+    private static IElement Button(IRenderedComponent<ClientManagement> page, string text, string scope = "") =>
+        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
+
+    private static void Tab(IRenderedComponent<ClientManagement> page, string name) =>
+        page.FindAll(".modal a.nav-link").Single(a => a.TextContent.Trim() == name).Click();
+
+    /// <summary>The input of the field labelled label in the open modal: a check's own box, or the field's input.</summary>
+    private static IElement Input(IRenderedComponent<ClientManagement> page, string label)
+    {
+        var element = page.FindAll(".modal label").First(l => l.TextContent.Replace("*", "").Trim() == label);
+        return element.ClassList.Contains("form-check-label")
+            ? element.QuerySelector("input")
+            : element.ParentElement!.QuerySelector("input, textarea, select");
+    }
+
+    /// <summary>Opens the tab, adds each entry (its fields, then AddNew), then removes the first row.</summary>
+    private static void AddAndRemove(IRenderedComponent<ClientManagement> page, string tab, params (string Label, string Value)[][] entries)
+    {
+        Tab(page, tab);
+        foreach (var entry in entries)
+        {
+            foreach (var (label, value) in entry)
+            {
+                Input(page, label).Change(value);
+            }
+
+            Button(page, "AddNew").Click();
+        }
+
+        page.FindAll(".tab-pane tbody tr")[0].QuerySelector(".btn-danger, .btn-outline-danger")!.Click();
+    }
+
+    [Fact]
+    public async Task Lists_pages_sorts_and_filters_clients()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await SeedResources(context);
+        for (var i = 1; i <= 12; i++)
+        {
+            await Seed(service, $"c{i:00}");
+        }
+
+        var page = context.Render<ClientManagement>();
+        Assert.Equal(10, Rows(page).Length);
+
+        page.FindAll(".page-link").Single(a => a.TextContent == "2").Click();
+        page.WaitForAssertion(() => Assert.Equal(new[] { "c11", "c12" }, Rows(page)));
+
+        page.FindAll("th").Single(th => th.TextContent.Contains("ClientId")).Click();
+        page.FindAll("th").Single(th => th.TextContent.Contains("ClientId")).Click();
+        page.WaitForAssertion(() => Assert.Equal(new[] { "c02", "c01" }, Rows(page)));
+
+        page.Find(".card-body input[type=text]").Change("c07");
+        page.Find(".card-body form").Submit();
+        page.WaitForAssertion(() => Assert.Equal(new[] { "c07" }, Rows(page)));
+    }
+}
