@@ -109,4 +109,54 @@ public class ClientsPageTests
         page.Find(".card-body form").Submit();
         page.WaitForAssertion(() => Assert.Equal(new[] { "c07" }, Rows(page)));
     }
+
+    [Fact]
+    public async Task Creates_a_client_with_its_fields_secrets_and_scopes()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await SeedResources(context);
+        var page = context.Render<ClientManagement>();
+
+        Button(page, "NewClient").Click();
+        Input(page, "ClientId").Change("spa");
+        Input(page, "ClientName").Change("Shop");
+        Input(page, "Description").Change("The shop front");
+        Input(page, "ClientUri").Change("https://shop");
+        Input(page, "LogoUri").Change("https://shop/logo.png");
+        Input(page, "RequireConsent").Change(true);
+        Input(page, "Enabled").Change(true);
+        Input(page, "ProtocolType").Change("oidc");
+        Input(page, "AllowOfflineAccess").Change(true);
+        Input(page, "ClientClaimsPrefix").Change("client_");
+        Tab(page, "Uris");
+        Input(page, "CallbackUrl").Change("https://shop/signin");
+        Input(page, "LogoutUrl").Change("https://shop/signout");
+        Tab(page, "Secrets");
+        Input(page, "Description").Change("no value");
+        Button(page, "AddNew").Click();
+        context.JSInterop.VerifyInvoke("alert");
+        Assert.Empty(page.FindAll(".modal tbody tr"));
+        Input(page, "Value").Change("s3cret");
+        Button(page, "AddNew").Click();
+        Assert.Single(page.FindAll(".modal tbody tr"));
+        Tab(page, "IdentityResources");
+        Button(page, "Your user identifier").Click();
+        Tab(page, "ApiResources");
+        Button(page, "orders API").Click();
+        page.Find(".modal select[multiple]").Change(new[] { "orders.write" });
+        Button(page, "Save").Click();
+
+        page.WaitForAssertion(() => Assert.Equal(new[] { "spa" }, Rows(page)));
+        Assert.Empty(page.FindAll(".modal"));
+        var saved = await service.GetAsync((await service.GetListAsync(new GetClientListInput())).Items.Single().Id);
+        Assert.Equal(("Shop", "The shop front", "https://shop", "https://shop/logo.png", "oidc", "client_"),
+            (saved.ClientName, saved.Description, saved.ClientUri, saved.LogoUri, saved.ProtocolType, saved.ClientClaimsPrefix));
+        Assert.Equal((true, true, true, false), (saved.RequireConsent, saved.Enabled, saved.AllowOfflineAccess, saved.RequireClientSecret));
+        Assert.Equal("https://shop/signin", Assert.Single(saved.RedirectUris).RedirectUri);
+        Assert.Equal("https://shop/signout", Assert.Single(saved.PostLogoutRedirectUris).PostLogoutRedirectUri);
+        var secret = Assert.Single(saved.ClientSecrets);
+        Assert.Equal(("SharedSecret", "s3cret", "no value"), (secret.Type, secret.Value, secret.Description));
+        Assert.Equal(new[] { "openid", "orders.write" }, saved.AllowedScopes.Select(s => s.Scope));
+    }
 }

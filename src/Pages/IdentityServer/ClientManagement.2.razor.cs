@@ -273,6 +273,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.OpenComponent<Field>(201);
             builder.AddAttribute(202, "ChildContent", (RenderFragment)BuildRequireConsentField);
             builder.CloseComponent();
+            builder.AddContent(203, (RenderFragment)RenderCreateSettingsFields);
             builder.AddMarkupContent(209, "\r\n                                        ");
             // Extension properties are rendered against the same NewEntity in create mode, so
             // their values are sent along with the basic fields.
