@@ -159,4 +159,45 @@ public class ClientsPageTests
         Assert.Equal(("SharedSecret", "s3cret", "no value"), (secret.Type, secret.Value, secret.Description));
         Assert.Equal(new[] { "openid", "orders.write" }, saved.AllowedScopes.Select(s => s.Scope));
     }
+
+    [Fact]
+    public async Task Edits_details_and_token_logout_and_consent_settings()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await SeedResources(context);
+        var client = await Seed(service, "spa");
+        await service.UpdateAsync(client.Id, new UpdateClientDto
+        {
+            ClientName = "Shop", FrontChannelLogoutUri = "https://shop/front", AccessTokenLifetime = 3600,
+            RedirectUris = new[] { "https://shop/signin" }, Scopes = new[] { "openid" }
+        });
+        var page = context.Render<ClientManagement>();
+
+        Button(page, "Edit", "tbody").Click();
+        page.WaitForAssertion(() => Assert.Equal("Shop", Input(page, "ClientName").GetAttribute("value")));
+        Assert.Equal("https://shop/front", Input(page, "FrontChannelLogoutUri").GetAttribute("value"));
+        Input(page, "ClientName").Change("Shop front");
+        Input(page, "Description").Change("The shop");
+        Input(page, "RequireConsent").Change(true);
+        Input(page, "BackChannelLogoutUri").Change("https://shop/back");
+        Input(page, "BackChannelLogoutSessionRequired").Change(true);
+        Tab(page, "Tokens");
+        Assert.Equal("3600", Input(page, "AccessTokenLifetime").GetAttribute("value"));
+        Input(page, "AccessTokenLifetime").Change("600");
+        Input(page, "ConsentLifetime").Change("30");
+        Input(page, "RequirePkce").Change(true);
+        Input(page, "RequireClientSecret").Change(true);
+        Button(page, "Save").Click();
+
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
+        var saved = await service.GetAsync(client.Id);
+        Assert.Equal(("Shop front", "The shop", "https://shop/front", "https://shop/back"),
+            (saved.ClientName, saved.Description, saved.FrontChannelLogoutUri, saved.BackChannelLogoutUri));
+        Assert.Equal((true, true, true, true),
+            (saved.RequireConsent, saved.BackChannelLogoutSessionRequired, saved.RequirePkce, saved.RequireClientSecret));
+        Assert.Equal((600, (int?)30), (saved.AccessTokenLifetime, saved.ConsentLifetime));
+        Assert.Equal("https://shop/signin", Assert.Single(saved.RedirectUris).RedirectUri);
+        Assert.Equal("openid", Assert.Single(saved.AllowedScopes).Scope);
+    }
 }
