@@ -182,22 +182,87 @@ public class ClientsPageTests
         Input(page, "RequireConsent").Change(true);
         Input(page, "BackChannelLogoutUri").Change("https://shop/back");
         Input(page, "BackChannelLogoutSessionRequired").Change(true);
+        Tab(page, "Signout");
+        Input(page, "EnableLocalLogin").Change(true);
         Tab(page, "Tokens");
         Assert.Equal("3600", Input(page, "AccessTokenLifetime").GetAttribute("value"));
         Input(page, "AccessTokenLifetime").Change("600");
         Input(page, "ConsentLifetime").Change("30");
         Input(page, "RequirePkce").Change(true);
         Input(page, "RequireClientSecret").Change(true);
+        Tab(page, "Claims");
+        Input(page, "AlwaysSendClientClaims").Change(true);
         Button(page, "Save").Click();
 
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
         var saved = await service.GetAsync(client.Id);
         Assert.Equal(("Shop front", "The shop", "https://shop/front", "https://shop/back"),
             (saved.ClientName, saved.Description, saved.FrontChannelLogoutUri, saved.BackChannelLogoutUri));
-        Assert.Equal((true, true, true, true),
-            (saved.RequireConsent, saved.BackChannelLogoutSessionRequired, saved.RequirePkce, saved.RequireClientSecret));
+        Assert.Equal((true, true, true, true, true, true),
+            (saved.RequireConsent, saved.BackChannelLogoutSessionRequired, saved.EnableLocalLogin, saved.RequirePkce, saved.RequireClientSecret, saved.AlwaysSendClientClaims));
         Assert.Equal((600, (int?)30), (saved.AccessTokenLifetime, saved.ConsentLifetime));
         Assert.Equal("https://shop/signin", Assert.Single(saved.RedirectUris).RedirectUri);
         Assert.Equal("openid", Assert.Single(saved.AllowedScopes).Scope);
+    }
+
+    [Fact]
+    public async Task Edits_each_list_of_a_client()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        var client = await Seed(service, "spa");
+        var page = context.Render<ClientManagement>();
+        Button(page, "Edit", "tbody").Click();
+
+        AddAndRemove(page, "Callback", new[] { ("Uri", "https://a/1") }, new[] { ("Uri", "https://a/2") });
+        AddAndRemove(page, "Signout", new[] { ("Uri", "https://b/1") }, new[] { ("Uri", "https://b/2") });
+        AddAndRemove(page, "CORS", new[] { ("Uri", "https://c1") }, new[] { ("Uri", "https://c2") });
+        AddAndRemove(page, "Secrets", new[] { ("Type", "SharedSecret"), ("Value", "v1"), ("Description", "d1") },
+            new[] { ("Type", "X509Thumbprint"), ("Value", "v2"), ("Description", "d2"), ("Expiration", "2030-01-31") });
+        AddAndRemove(page, "Claims", new[] { ("Type", "t1"), ("Value", "v1") }, new[] { ("Type", "t2"), ("Value", "v2") });
+        AddAndRemove(page, "GrantTypes", new[] { ("Grant Type", "implicit") }, new[] { ("Grant Type", "custom"), ("Value", "urn:mine") },
+            new[] { ("Grant Type", "password") });
+        AddAndRemove(page, "IdentityProviderRestrictions", new[] { ("Restrictions", "Google") }, new[] { ("Restrictions", "GitHub") });
+        AddAndRemove(page, "Properties", new[] { ("Key", "k1"), ("Value", "v1") }, new[] { ("Key", "k2"), ("Value", "v2") });
+        Button(page, "Save").Click();
+
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
+        var saved = await service.GetAsync(client.Id);
+        Assert.Equal("https://a/2", Assert.Single(saved.RedirectUris).RedirectUri);
+        Assert.Equal("https://b/2", Assert.Single(saved.PostLogoutRedirectUris).PostLogoutRedirectUri);
+        Assert.Equal("https://c2", Assert.Single(saved.AllowedCorsOrigins).Origin);
+        var secret = Assert.Single(saved.ClientSecrets);
+        Assert.Equal(("X509Thumbprint", "v2", "d2", (DateTime?)new DateTime(2030, 1, 31)), (secret.Type, secret.Value, secret.Description, secret.Expiration));
+        Assert.Equal(new[] { "t2=v2" }, saved.Claims.Select(c => c.Type + "=" + c.Value));
+        Assert.Equal(new[] { "urn:mine", "password" }, saved.AllowedGrantTypes.Select(g => g.GrantType));
+        Assert.Equal("GitHub", Assert.Single(saved.IdentityProviderRestrictions).Provider);
+        Assert.Equal(new[] { "k2=v2" }, saved.Properties.Select(p => p.Key + "=" + p.Value));
+    }
+
+    [Theory]
+    [InlineData("Callback", 0)]
+    [InlineData("CORS", 0)]
+    [InlineData("Secrets", 1)]
+    [InlineData("Claims", 1)]
+    [InlineData("GrantTypes", 0)]
+    [InlineData("IdentityProviderRestrictions", 1)]
+    [InlineData("Properties", 1)]
+    public async Task An_empty_entry_adds_nothing_and_warns_where_the_code_does(string tab, int warnings)
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await Seed(service, "spa");
+        var page = context.Render<ClientManagement>();
+        Button(page, "Edit", "tbody").Click();
+        Tab(page, tab);
+        if (tab == "GrantTypes")
+        {
+            Input(page, "Grant Type").Change("custom");
+        }
+
+        Button(page, "AddNew").Click();
+
+        Assert.Empty(page.FindAll(".tab-pane tbody tr"));
+        Assert.Equal(warnings, context.JSInterop.Invocations.Count(i => i.Identifier == "alert"));
     }
 }
