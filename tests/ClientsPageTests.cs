@@ -265,4 +265,31 @@ public class ClientsPageTests
         Assert.Empty(page.FindAll(".tab-pane tbody tr"));
         Assert.Equal(warnings, context.JSInterop.Invocations.Count(i => i.Identifier == "alert"));
     }
+
+    [Fact]
+    public async Task Edits_identity_resources_and_api_scopes_into_the_client_scopes()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await SeedResources(context);
+        var client = await Seed(service, "spa");
+        await service.UpdateAsync(client.Id, new UpdateClientDto { Scopes = new[] { "openid", "orders.read", "orders.write" } });
+        var page = context.Render<ClientManagement>();
+        Button(page, "Edit", "tbody").Click();
+
+        Tab(page, "IdentityResources");
+        Button(page, "Your user identifier").Click();
+        Button(page, "User profile").Click();
+        Tab(page, "ApiResources");
+        Assert.Equal(new[] { "orders.read", "orders.write" }, page.FindAll(".tab-pane option[selected]").Select(o => o.TextContent));
+        Button(page, "stock API").Click();
+        Button(page, "orders API").Click();
+        page.Find(".tab-pane .dropdown-toggle").Click();
+        page.Find(".tab-pane select[multiple]").Change(new[] { "stock.write" });
+        Button(page, "Save").Click();
+
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
+        var saved = await service.GetAsync(client.Id);
+        Assert.Equal(new[] { "profile", "stock.write" }, saved.AllowedScopes.Select(s => s.Scope));
+    }
 }
