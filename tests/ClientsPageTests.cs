@@ -292,4 +292,56 @@ public class ClientsPageTests
         var saved = await service.GetAsync(client.Id);
         Assert.Equal(new[] { "profile", "stock.write" }, saved.AllowedScopes.Select(s => s.Scope));
     }
+
+    [Theory]
+    [InlineData(true, 0)]
+    [InlineData(false, 1)]
+    public async Task Deletes_a_client_only_when_confirmed(bool confirmed, int remaining)
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await Seed(service, "spa");
+        context.JSInterop.Setup<bool>("confirm", _ => true).SetResult(confirmed);
+        var page = context.Render<ClientManagement>();
+
+        Button(page, "Delete", "tbody").Click();
+
+        page.WaitForAssertion(() => Assert.Equal(remaining, Rows(page).Length));
+        Assert.Equal(remaining, (await service.GetListAsync(new GetClientListInput())).TotalCount);
+    }
+
+    [Fact]
+    public async Task Permissions_action_grants_permissions_to_the_client_and_shows_them_again()
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        await Seed(service, "spa");
+        var page = context.Render<ClientManagement>();
+
+        Button(page, "Permissions", "tbody").Click();
+        Assert.Contains("spa", page.Find(".permission-management .modal-title").TextContent);
+        Assert.DoesNotContain(page.FindAll(".permission-management input"), i => i.HasAttribute("checked"));
+        page.FindAll(".permission-management label").Single(l => l.TextContent.Trim() == IdentityServerPermissions.ApiScope.Default)
+            .QuerySelector("input")!.Change(true);
+        Button(page, "Save", ".permission-management").Click();
+        Assert.Empty(page.FindAll(".permission-management"));
+        Assert.True(context.Services.GetRequiredService<PermissionGrantStore>().IsGranted("C", "spa", IdentityServerPermissions.ApiScope.Default));
+
+        Button(page, "Permissions", "tbody").Click();
+        var @checked = page.FindAll(".permission-management input[checked]");
+        Assert.Equal(IdentityServerPermissions.ApiScope.Default, Assert.Single(@checked).ParentElement!.TextContent.Trim());
+    }
+
+    [Fact]
+    public async Task Hides_the_row_actions_without_their_permissions()
+    {
+        var (context, service) = Create(IdentityServerPermissions.Client.Default);
+        using var _ = context;
+        await Seed(service, "spa");
+
+        var page = context.Render<ClientManagement>();
+
+        Assert.Equal(new[] { "spa" }, Rows(page));
+        Assert.Empty(page.FindAll("tbody button"));
+    }
 }
