@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using SelectItemComponents;
+using SelectRendering;
 using Volo.Abp.BlazoriseUI;
 using Volo.Abp.IdentityServer.ApiResource;
 using Volo.Abp.IdentityServer.ApiResource.Dtos;
@@ -86,7 +86,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
             // The same sequence numbers are reused on each loop pass, which Blazor allows inside a
             // loop. Without keys, items are matched by position, so reordering SelectScopeItems
             // re-renders items rather than moving them.
-            SelectItemFactory.AddSelectItemCompact<string>(builder, 335, 336, item.Value, 337, itemBuilder =>
+            SelectItemRenderers.AddSelectItem<string>(builder, 335, 336, item.Value, 337, itemBuilder =>
             {
                 itemBuilder.AddContent(338, item.Name);
             });
@@ -218,7 +218,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // no options and Type keeps whatever value it already had.
         foreach (var item in SelectSecretTypeItems)
         {
-            SelectItemFactory.AddSelectItemCompact<string>(builder, 378, 379, item.Value, 380, itemBuilder =>
+            SelectItemRenderers.AddSelectItem<string>(builder, 378, 379, item.Value, 380, itemBuilder =>
             {
                 itemBuilder.AddContent(381, item.Name);
             });
