@@ -11,6 +11,8 @@ using Volo.Abp.IdentityServer.ApiScope.Dtos;
 using Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 using Xunit;
 
+using static Volo.Abp.IdentityServer.Blazor.Tests.PageDriver;
+
 namespace Volo.Abp.IdentityServer.Blazor.Tests;
 
 public class ApiResourcesPageTests
@@ -29,15 +31,6 @@ public class ApiResourcesPageTests
 
     private static Task<ApiResourceWithDetailsDto> Seed(IApiResourceAppService service, string name) =>
         service.CreateAsync(new CreateApiResourceDto { Name = name, DisplayName = name + " api" });
-
-    private static string[] Rows(IRenderedComponent<ApiResourcesManagement> page) =>
-        page.FindAll(".card-body tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
-
-    private static IElement Button(IRenderedComponent<ApiResourcesManagement> page, string text, string scope = "") =>
-        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
-
-    private static void Tab(IRenderedComponent<ApiResourcesManagement> page, string text) =>
-        page.FindAll(".modal a.nav-link").Single(a => a.TextContent == text).Click();
 
     private static void AddNew(IRenderedComponent<ApiResourcesManagement> page, string first, string second)
     {

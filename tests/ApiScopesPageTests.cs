@@ -8,6 +8,8 @@ using Volo.Abp.IdentityServer.ApiScope.Dtos;
 using Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer;
 using Xunit;
 
+using static Volo.Abp.IdentityServer.Blazor.Tests.PageDriver;
+
 namespace Volo.Abp.IdentityServer.Blazor.Tests;
 
 public class ApiScopesPageTests
@@ -29,12 +31,6 @@ public class ApiScopesPageTests
         var created = await service.CreateAsync(new CreateApiScopeDto { Name = name, DisplayName = name + " scope" });
         return await service.GetAsync(created.Id);
     }
-
-    private static string[] Rows(IRenderedComponent<ApiScopesManagement> page) =>
-        page.FindAll("tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
-
-    private static IElement Button(IRenderedComponent<ApiScopesManagement> page, string text, string scope = "") =>
-        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
 
     [Fact]
     public async Task Lists_pages_sorts_and_filters_scopes()

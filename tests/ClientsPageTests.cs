@@ -13,6 +13,8 @@ using Volo.Abp.IdentityServer.Client.Dtos;
 using Volo.Abp.IdentityServer.IdentityResource;
 using Xunit;
 
+using static Volo.Abp.IdentityServer.Blazor.Tests.PageDriver;
+
 namespace Volo.Abp.IdentityServer.Blazor.Tests;
 
 public class ClientsPageTests
@@ -48,15 +50,6 @@ public class ClientsPageTests
 
     private static Task<ClientWithDetailsDto> Seed(IClientAppService service, string clientId) =>
         service.CreateAsync(new CreateClientDto { ClientId = clientId, ClientName = clientId + " app" });
-
-    private static string[] Rows(IRenderedComponent<ClientManagement> page) =>
-        page.FindAll(".card-body tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
-
-    private static IElement Button(IRenderedComponent<ClientManagement> page, string text, string scope = "") =>
-        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
-
-    private static void Tab(IRenderedComponent<ClientManagement> page, string name) =>
-        page.FindAll(".modal a.nav-link").Single(a => a.TextContent.Trim() == name).Click();
 
     /// <summary>The input of the field labelled label in the open modal: a check's own box, or the field's input.</summary>
     private static IElement Input(IRenderedComponent<ClientManagement> page, string label)

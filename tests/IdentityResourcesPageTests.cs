@@ -8,6 +8,8 @@ using Volo.Abp.IdentityServer.IdentityResource;
 using Volo.Abp.IdentityServer.IdentityResource.Dtos;
 using Xunit;
 
+using static Volo.Abp.IdentityServer.Blazor.Tests.PageDriver;
+
 namespace Volo.Abp.IdentityServer.Blazor.Tests;
 
 public class IdentityResourcesPageTests
@@ -19,15 +21,6 @@ public class IdentityResourcesPageTests
         context.JSInterop.Setup<bool>("confirm", _ => true).SetResult(true);
         return (context, context.Services.GetRequiredService<IIdentityResourceAppService>());
     }
-
-    private static string[] Rows(IRenderedComponent<IdentityResourcesManagement> page) =>
-        page.FindAll("tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
-
-    private static IElement Button(IRenderedComponent<IdentityResourcesManagement> page, string text, string scope = "") =>
-        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
-
-    private static void Tab(IRenderedComponent<IdentityResourcesManagement> page, string text) =>
-        page.WaitForAssertion(() => page.FindAll(".modal a.nav-link").Single(a => a.TextContent == text).Click());
 
     [Fact]
     public async Task Lists_pages_and_filters_resources()

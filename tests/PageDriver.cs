@@ -1,0 +1,20 @@
+using System.Linq;
+using AngleSharp.Dom;
+using Bunit;
+using Microsoft.AspNetCore.Components;
+
+namespace Volo.Abp.IdentityServer.Blazor.Tests;
+
+/// <summary>What the page tests read and click on a rendered page, as a user sees it.</summary>
+public static class PageDriver
+{
+    /// <summary>The second cell of each grid row: the first column after the row's actions.</summary>
+    public static string[] Rows<TPage>(IRenderedComponent<TPage> page) where TPage : IComponent =>
+        page.FindAll(".card-body tbody tr").Select(r => r.Children[1].TextContent.Trim()).ToArray();
+
+    public static IElement Button<TPage>(IRenderedComponent<TPage> page, string text, string scope = "") where TPage : IComponent =>
+        page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
+
+    public static void Tab<TPage>(IRenderedComponent<TPage> page, string text) where TPage : IComponent =>
+        page.WaitForAssertion(() => page.FindAll(".modal a.nav-link").Single(a => a.TextContent.Trim() == text).Click());
+}
