@@ -132,6 +132,13 @@ public abstract class AbpCrudPageBase<TAppService, TGetOutputDto, TKey, TGetList
         TotalCount = (int)result.TotalCount;
     }
 
+    /// <summary>Loads the first page of what the list input's filter matches.</summary>
+    protected virtual Task SearchEntitiesAsync()
+    {
+        CurrentPage = 1;
+        return GetEntitiesAsync();
+    }
+
     protected virtual async Task OnDataGridReadAsync(DataGridReadDataEventArgs<TGetOutputDto> e)
     {
         CurrentSorting = string.Join(", ", e.Columns
