@@ -69,15 +69,14 @@ public class ApiResourcesPageTests
         var page = context.Render<ApiResourcesManagement>();
         Assert.Equal(10, Rows(page).Length);
 
-        page.FindAll(".page-link").Single(a => a.TextContent == "2").Click();
+        ShowPage(page, 2);
         page.WaitForAssertion(() => Assert.Equal(new[] { "r11 api", "r12 api" }, Rows(page)));
 
-        page.FindAll("th").Single(th => th.TextContent.Contains("Name")).Click();
-        page.FindAll("th").Single(th => th.TextContent.Contains("Name")).Click();
+        SortBy(page, "Name");
+        SortBy(page, "Name");
         page.WaitForAssertion(() => Assert.Equal(new[] { "r02 api", "r01 api" }, Rows(page)));
 
-        page.Find(".card-body input[type=text]").Change("r07");
-        page.Find(".card-body form").Submit();
+        Search(page, "r07");
         page.WaitForAssertion(() => Assert.Equal(new[] { "r07 api" }, Rows(page)));
     }
 

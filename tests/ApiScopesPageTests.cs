@@ -45,15 +45,14 @@ public class ApiScopesPageTests
         var page = context.Render<ApiScopesManagement>();
         Assert.Equal(10, Rows(page).Length);
 
-        page.FindAll(".page-link").Single(a => a.TextContent == "2").Click();
+        ShowPage(page, 2);
         page.WaitForAssertion(() => Assert.Equal(new[] { "s11 scope", "s12 scope" }, Rows(page)));
 
-        page.FindAll("th").Single(th => th.TextContent.Contains("DisplayName")).Click();
-        page.FindAll("th").Single(th => th.TextContent.Contains("DisplayName")).Click();
+        SortBy(page, "DisplayName");
+        SortBy(page, "DisplayName");
         page.WaitForAssertion(() => Assert.Equal(new[] { "s02 scope", "s01 scope" }, Rows(page)));
 
-        page.Find(".card-body input[type=text]").Change("s07");
-        page.Find(".card-body form").Submit();
+        Search(page, "s07");
         page.WaitForAssertion(() => Assert.Equal(new[] { "s07 scope" }, Rows(page)));
     }
 

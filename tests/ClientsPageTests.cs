@@ -91,15 +91,14 @@ public class ClientsPageTests
         var page = context.Render<ClientManagement>();
         Assert.Equal(10, Rows(page).Length);
 
-        page.FindAll(".page-link").Single(a => a.TextContent == "2").Click();
+        ShowPage(page, 2);
         page.WaitForAssertion(() => Assert.Equal(new[] { "c11", "c12" }, Rows(page)));
 
-        page.FindAll("th").Single(th => th.TextContent.Contains("ClientId")).Click();
-        page.FindAll("th").Single(th => th.TextContent.Contains("ClientId")).Click();
+        SortBy(page, "ClientId");
+        SortBy(page, "ClientId");
         page.WaitForAssertion(() => Assert.Equal(new[] { "c02", "c01" }, Rows(page)));
 
-        page.Find(".card-body input[type=text]").Change("c07");
-        page.Find(".card-body form").Submit();
+        Search(page, "c07");
         page.WaitForAssertion(() => Assert.Equal(new[] { "c07" }, Rows(page)));
     }
 

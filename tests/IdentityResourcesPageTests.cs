@@ -34,11 +34,10 @@ public class IdentityResourcesPageTests
 
         var page = context.Render<IdentityResourcesManagement>();
         Assert.Equal(10, Rows(page).Length);
-        page.FindAll(".page-link").Single(a => a.TextContent == "2").Click();
+        ShowPage(page, 2);
         page.WaitForAssertion(() => Assert.Equal(new[] { "r11" }, Rows(page)));
 
-        page.Find(".card-body input[type=text]").Change("r0");
-        page.Find(".card-body form").Submit();
+        Search(page, "r0");
         page.WaitForAssertion(() => Assert.Equal(9, Rows(page).Length));
     }
 

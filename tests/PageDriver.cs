@@ -15,6 +15,19 @@ public static class PageDriver
     public static IElement Button<TPage>(IRenderedComponent<TPage> page, string text, string scope = "") where TPage : IComponent =>
         page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
 
+    public static void ShowPage<TPage>(IRenderedComponent<TPage> page, int number) where TPage : IComponent =>
+        page.FindAll(".page-link").Single(a => a.TextContent == number.ToString()).Click();
+
+    /// <summary>Clicks the column's header: once sorts ascending, again descending.</summary>
+    public static void SortBy<TPage>(IRenderedComponent<TPage> page, string caption) where TPage : IComponent =>
+        page.FindAll("th").Single(th => th.TextContent.Contains(caption)).Click();
+
+    public static void Search<TPage>(IRenderedComponent<TPage> page, string filter) where TPage : IComponent
+    {
+        page.Find(".card-body input[type=text]").Change(filter);
+        page.Find(".card-body form").Submit();
+    }
+
     public static void Tab<TPage>(IRenderedComponent<TPage> page, string text) where TPage : IComponent =>
         page.WaitForAssertion(() => page.FindAll(".modal a.nav-link").Single(a => a.TextContent.Trim() == text).Click());
 }
