@@ -232,6 +232,27 @@ public class ClientsPageTests
     }
 
     [Theory]
+    [InlineData("https://app.example.com/path?q=1", "https://app.example.com")]
+    [InlineData("localhost:5000/x", "localhost:5000")]
+    [InlineData("not a url", null)]
+    public async Task A_cors_origin_is_stored_as_its_origin_and_unparsable_text_is_not_added(string typed, string stored)
+    {
+        var (context, service) = Create();
+        using var _ = context;
+        var client = await Seed(service, "spa");
+        var page = context.Render<ClientManagement>();
+        Button(page, "Edit", "tbody").Click();
+        Tab(page, "CORS");
+        Input(page, "Uri").Change(typed);
+        Button(page, "AddNew").Click();
+        Button(page, "Save").Click();
+
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".modal")));
+        var saved = await service.GetAsync(client.Id);
+        Assert.Equal(stored == null ? Array.Empty<string>() : new[] { stored }, saved.AllowedCorsOrigins.Select(o => o.Origin));
+    }
+
+    [Theory]
     [InlineData("Callback", 0)]
     [InlineData("CORS", 0)]
     [InlineData("Secrets", 1)]

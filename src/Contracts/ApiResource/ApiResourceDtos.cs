@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.ObjectExtending;
 
@@ -30,6 +31,7 @@ public class ApiResourceWithDetailsDto : ExtensibleEntityDto<Guid>
 
 public class CreateApiResourceDto : ExtensibleObject
 {
+    [Required]
     public string Name { get; set; }
 
     public string DisplayName { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.ObjectExtending;
 
@@ -88,8 +89,10 @@ public class ClientWithDetailsDto : ExtensibleEntityDto<Guid>
 
 public class CreateClientDto : ExtensibleObject
 {
+    [Required]
     public string ClientId { get; set; }
 
+    [Required]
     public string ClientName { get; set; }
 
     public string Description { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.ObjectExtending;
 
@@ -28,6 +29,7 @@ public class IdentityResourceWithDetailsDto : ExtensibleEntityDto<Guid>
 
 public class CreateIdentityResourceDto : ExtensibleObject
 {
+    [Required]
     public string Name { get; set; }
 
     public string DisplayName { get; set; }

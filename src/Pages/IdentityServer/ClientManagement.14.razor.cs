@@ -28,7 +28,7 @@ public partial class ClientManagement : AbpCrudPageBase<
     private void OnQueryingCors(CancelEventArgs<string> eventArgs)
     {
         var url = eventArgs.CancelValue;
-        if (Uri.TryCreate(url, UriKind.Absolute, out var result))
+        if (Uri.TryCreate(url, UriKind.Absolute, out var result) && result.Authority.Length > 0)
         {
             url = $"{result.Scheme}://{result.Authority}";
             eventArgs.Value = url;

@@ -108,7 +108,12 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     {
        if (!EditingClientModelView.CorsOrigin.IsNullOrEmpty())
         {
-            EditingClientModelView.AllowedCorsOrigins.AddIfNotContains(EditingClientModelView.CorsOrigin!);
+            var eventArgs = new CancelEventArgs<string> { CancelValue = EditingClientModelView.CorsOrigin };
+            OnQueryingCors(eventArgs);
+            if (!eventArgs.Cancel)
+            {
+                EditingClientModelView.AllowedCorsOrigins.AddIfNotContains(eventArgs.Value);
+            }
         }
     }
 
