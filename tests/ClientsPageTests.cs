@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using AngleSharp.Dom;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Authorization.Permissions;
@@ -50,15 +49,6 @@ public class ClientsPageTests
 
     private static Task<ClientWithDetailsDto> Seed(IClientAppService service, string clientId) =>
         service.CreateAsync(new CreateClientDto { ClientId = clientId, ClientName = clientId + " app" });
-
-    /// <summary>The input of the field labelled label in the open modal: a check's own box, or the field's input.</summary>
-    private static IElement Input(IRenderedComponent<ClientManagement> page, string label)
-    {
-        var element = page.FindAll(".modal label").First(l => l.TextContent.Replace("*", "").Trim() == label);
-        return element.ClassList.Contains("form-check-label")
-            ? element.QuerySelector("input")
-            : element.ParentElement!.QuerySelector("input, textarea, select");
-    }
 
     /// <summary>Opens the tab, adds each entry (its fields, then AddNew), then removes the first row.</summary>
     private static void AddAndRemove(IRenderedComponent<ClientManagement> page, string tab, params (string Label, string Value)[][] entries)

@@ -38,7 +38,7 @@ public class CreateFormTests
 
         foreach (var label in requiredLabels)
         {
-            page.FindAll(".modal label").Single(l => l.TextContent.Trim() == label).ParentElement!.QuerySelector("input")!.Change("console");
+            Input(page, label.TrimEnd(' ', '*')).Change("console");
         }
 
         Button(page, "Save", ".modal").Click();

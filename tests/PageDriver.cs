@@ -15,6 +15,15 @@ public static class PageDriver
     public static IElement Button<TPage>(IRenderedComponent<TPage> page, string text, string scope = "") where TPage : IComponent =>
         page.FindAll(scope + " button").First(b => b.TextContent.Trim() == text);
 
+    /// <summary>The input of the field labelled label (its " *" left out) in the open modal: a check's own box, or the field's input.</summary>
+    public static IElement Input<TPage>(IRenderedComponent<TPage> page, string label) where TPage : IComponent
+    {
+        var element = page.FindAll(".modal label").First(l => l.TextContent.Replace("*", "").Trim() == label);
+        return element.ClassList.Contains("form-check-label")
+            ? element.QuerySelector("input")
+            : element.ParentElement!.QuerySelector("input, textarea, select");
+    }
+
     public static void ShowPage<TPage>(IRenderedComponent<TPage> page, int number) where TPage : IComponent =>
         page.FindAll(".page-link").Single(a => a.TextContent == number.ToString()).Click();
 
