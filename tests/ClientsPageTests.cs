@@ -223,7 +223,7 @@ public class ClientsPageTests
 
     [Theory]
     [InlineData("https://app.example.com/path?q=1", "https://app.example.com")]
-    [InlineData("localhost:5000/x", "localhost:5000")]
+    [InlineData("localhost:5000/x", "http://localhost:5000")]
     [InlineData("not a url", null)]
     public async Task A_cors_origin_is_stored_as_its_origin_and_unparsable_text_is_not_added(string typed, string stored)
     {

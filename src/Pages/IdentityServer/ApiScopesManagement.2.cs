@@ -46,8 +46,9 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         // EditingEntity.UserClaims; an equal-looking copy leaves the list unchanged.
         EditingEntity.UserClaims.Remove(apiScopeClaim);
         
-        // Only the entity's claims change here; AssignedClaims still holds the item, so a later
-        // SetEditingApiScopeClaims call rebuilds Claims from AssignedClaims.
+        // The item leaves AssignedClaims too, so a later SetEditingApiScopeClaims call, which
+        // rebuilds Claims from AssignedClaims, does not restore it.
+        AssignedClaims.RemoveAll(x => x.Name == apiScopeClaim.Type);
         AvailableClaims.Add(new AssignTabPanelItem(
                 ClaimTypesList.First(x => x.Name == apiScopeClaim.Type).Name,
                 ClaimTypesList.First(x => x.Name == apiScopeClaim.Type).Name

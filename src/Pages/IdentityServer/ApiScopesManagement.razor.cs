@@ -124,6 +124,8 @@ public partial class ApiScopesManagement : AbpCrudPageBase<
         var entityDto = await AppService.GetAsync(entity.Id).ConfigureAwait(false);
         EditingEntityId = entity.Id;
         EditingEntity = MapToEditingEntity(entityDto);
+        // The claims tab merges into AssignedClaims, so it starts empty for each scope opened.
+        AssignedClaims.Clear();
 
         // The owned list is rebuilt from the freshly fetched scope, not from the row passed in, so
         // it reflects the stored claims.

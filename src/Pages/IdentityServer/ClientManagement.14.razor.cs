@@ -38,10 +38,9 @@ public partial class ClientManagement : AbpCrudPageBase<
         if (Uri.TryCreate("http://" + url, UriKind.Absolute, out result))
         {
             url = $"{result.Scheme}://{result.Authority}";
-            // The temporary prefix is stripped again, so the stored value stays scheme-less, here
-            // "app.example.com". Authority keeps a non-default port, so "localhost:5000/x" becomes
-            // "localhost:5000".
-            eventArgs.Value = url.Replace("http://", string.Empty);
+            // The added scheme is kept, since a browser sends an origin with its scheme. Authority
+            // keeps a non-default port, so "localhost:5000/x" becomes "http://localhost:5000".
+            eventArgs.Value = url;
             return;
         }
 
