@@ -106,7 +106,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
     /// This replaces the whole list reference rather than merging items. The panel's items are
     /// whatever list was last passed in.
     /// </summary>
-    private void SetAllApiResourceClaimTypes2(List<AssignTabPanelItem> items)
+    private void SetAllApiResourceClaimTypes(List<AssignTabPanelItem> items)
     {
         AllApiResourceClaimTypes = items;
     }
@@ -155,7 +155,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // EditingApiResourceSecret in place, so they show whatever that member holds after the
         // add.
         builder.AddComponentParameter(423, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingSecret));
-        builder.AddAttribute(424, "ChildContent", (RenderFragment)RenderAddNewButtonContent2);
+        builder.AddAttribute(424, "ChildContent", (RenderFragment)RenderAddNewSecretButtonContent);
         builder.CloseComponent();
     }
 
@@ -309,7 +309,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         EditingApiResourceSecret.Expiration = expiration;
     }
 
-    private void RenderAddNewButtonContent2(RenderTreeBuilder builder)
+    private void RenderAddNewSecretButtonContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Icon>(425);
         builder.AddComponentParameter(426, "Class", "fa fa-plus");

@@ -194,7 +194,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         // The allowed signing algorithms are edited as one plain string; this form does no
         // splitting or checking of the separate values.
         builder.AddComponentParameter(303, "Text", EditingEntity.AllowedAccessTokenSigningAlgorithms);
-        builder.AddComponentParameter(304, "TextChanged", EventCallback.Factory.Create<string>(this, SetAllowedAccessTokenSigningAlgorithms2));
+        builder.AddComponentParameter(304, "TextChanged", EventCallback.Factory.Create<string>(this, SetAllowedAccessTokenSigningAlgorithms));
         builder.AddComponentParameter(305, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.AllowedAccessTokenSigningAlgorithms));
         // Reuses the cached feedback fragment, in the same way as display name.
         builder.AddAttribute(306, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
@@ -210,7 +210,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
     /// Writes the typed text unchanged into EditingEntity; an empty box stores an empty string, not
     /// null.
     /// </summary>
-    private void SetAllowedAccessTokenSigningAlgorithms2(string value)
+    private void SetAllowedAccessTokenSigningAlgorithms(string value)
     {
         EditingEntity.AllowedAccessTokenSigningAlgorithms = value;
     }

@@ -18,13 +18,13 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// <summary>
     /// Renders the Enabled checkbox for the create form, reading and writing NewEntity.
     /// </summary>
-    private void RenderEnabledCheckbox2(RenderTreeBuilder builder)
+    private void RenderNewEntityEnabledCheckbox(RenderTreeBuilder builder)
     {
         // Sequence numbers must stay fixed and unique within each builder method, because the
         // renderer diffs frames by them; renumbering forces needless rebuilds of these checkboxes.
         builder.OpenComponent<Check<bool>>(152);
         builder.AddComponentParameter(153, "Checked", NewEntity.Enabled);
-        builder.AddComponentParameter(154, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetEnabled2));
+        builder.AddComponentParameter(154, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetNewEntityEnabled));
         // CheckedExpression points at the same property that Checked and CheckedChanged use,
         // letting validation find the field; all three must name the same member.
         builder.AddComponentParameter(155, "CheckedExpression", (Expression<Func<bool>>)(() => NewEntity.Enabled));
@@ -32,7 +32,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         builder.CloseComponent();
     }
 
-    private void SetEnabled2(bool value)
+    private void SetNewEntityEnabled(bool value)
     {
         NewEntity.Enabled = value;
     }
@@ -46,7 +46,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// Renders the ShowInDiscoveryDocument checkbox for the create form, reading and writing
     /// NewEntity.
     /// </summary>
-    private void RenderShowInDiscoveryCheckbox2(RenderTreeBuilder builder)
+    private void RenderNewEntityShowInDiscoveryCheckbox(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Check<bool>>(161);
         builder.AddComponentParameter(162, "Checked", NewEntity.ShowInDiscoveryDocument);
@@ -69,17 +69,17 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// <summary>
     /// Renders the Emphasize checkbox for the create form, reading and writing NewEntity.
     /// </summary>
-    private void RenderEmphasizeCheckbox2(RenderTreeBuilder builder)
+    private void RenderNewEntityEmphasizeCheckbox(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Check<bool>>(170);
         builder.AddComponentParameter(171, "Checked", NewEntity.Emphasize);
-        builder.AddComponentParameter(172, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetEmphasize2));
+        builder.AddComponentParameter(172, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetNewEntityEmphasize));
         builder.AddComponentParameter(173, "CheckedExpression", (Expression<Func<bool>>)(() => NewEntity.Emphasize));
         builder.AddAttribute(174, "ChildContent", (RenderFragment)RenderEmphasizeLabel);
         builder.CloseComponent();
     }
 
-    private void SetEmphasize2(bool value)
+    private void SetNewEntityEmphasize(bool value)
     {
         NewEntity.Emphasize = value;
     }
@@ -94,7 +94,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         OwnedApiScopesClaimTypes = value;
     }
 
-    private void SetAllApiScopesClaimTypes2(List<AssignTabPanelItem> value)
+    private void SetAllApiScopesClaimTypes(List<AssignTabPanelItem> value)
     {
         AllApiScopesClaimTypes = value;
     }
@@ -146,7 +146,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     private void RenderEditModalSections(RenderTreeBuilder builder)
     {
         builder.OpenComponent<ModalHeader>(210);
-        builder.AddAttribute(211, "ChildContent", (RenderFragment)FEQiU4HSbk);
+        builder.AddAttribute(211, "ChildContent", (RenderFragment)BuildEditModalHeaderContent);
         builder.CloseComponent();
         // Whitespace markup keeps sibling sequence numbers in step with the markup layout; it
         // renders no visible content.
@@ -156,7 +156,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         builder.CloseComponent();
         builder.AddMarkupContent(411, "\r\n                    ");
         builder.OpenComponent<ModalFooter>(412);
-        builder.AddAttribute(413, "ChildContent", (RenderFragment)tg5dqSgfcH);
+        builder.AddAttribute(413, "ChildContent", (RenderFragment)BuildEditModalFooterContent);
         builder.CloseComponent();
     }
 

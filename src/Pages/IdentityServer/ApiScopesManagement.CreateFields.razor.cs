@@ -56,15 +56,15 @@ public partial class ApiScopesManagement :
         __builder.OpenComponent<Blazorise.Field>(150);
         // The checkbox fragments for enabled, show-in-discovery and emphasize are defined
         // elsewhere in this class. Each sits in a Field so it lines up with the text fields above.
-        __builder.AddAttribute(151, "ChildContent", new RenderFragment(RenderEnabledCheckbox2));
+        __builder.AddAttribute(151, "ChildContent", new RenderFragment(RenderNewEntityEnabledCheckbox));
         __builder.CloseComponent();
         __builder.AddMarkupContent(158, "\r\n                                        ");
         __builder.OpenComponent<Blazorise.Field>(159);
-        __builder.AddAttribute(160, "ChildContent", new RenderFragment(RenderShowInDiscoveryCheckbox2));
+        __builder.AddAttribute(160, "ChildContent", new RenderFragment(RenderNewEntityShowInDiscoveryCheckbox));
         __builder.CloseComponent();
         __builder.AddMarkupContent(167, "\r\n                                        ");
         __builder.OpenComponent<Blazorise.Field>(168);
-        __builder.AddAttribute(169, "ChildContent", new RenderFragment(RenderEmphasizeCheckbox2));
+        __builder.AddAttribute(169, "ChildContent", new RenderFragment(RenderNewEntityEmphasizeCheckbox));
         __builder.CloseComponent();
     }
 

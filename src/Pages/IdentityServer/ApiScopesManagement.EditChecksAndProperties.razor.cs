@@ -53,18 +53,18 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         builder.AddComponentParameter(302, "Checked", EditingEntity.ShowInDiscoveryDocument);
         // Bound to the "2" variants of the setter and label; the checkbox keeps working only while
         // those method names match.
-        builder.AddComponentParameter(303, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetShowInDiscoveryDocument2));
+        builder.AddComponentParameter(303, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetEditingShowInDiscoveryDocument));
         builder.AddComponentParameter(304, "CheckedExpression", (System.Linq.Expressions.Expression<Func<bool>>)(() => EditingEntity.ShowInDiscoveryDocument));
-        builder.AddAttribute(305, "ChildContent", (RenderFragment)RenderShowInDiscoveryLabel2);
+        builder.AddAttribute(305, "ChildContent", (RenderFragment)RenderEditingShowInDiscoveryLabel);
         builder.CloseComponent();
     }
 
-    private void SetShowInDiscoveryDocument2(bool value)
+    private void SetEditingShowInDiscoveryDocument(bool value)
     {
         EditingEntity.ShowInDiscoveryDocument = value;
     }
 
-    private void RenderShowInDiscoveryLabel2(RenderTreeBuilder builder)
+    private void RenderEditingShowInDiscoveryLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(306, L["ShowInDiscoveryDocument"].Value);
     }
@@ -89,7 +89,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// Replaces the whole list rather than merging, so the caller owns the items it passes in and
     /// sees later edits through this field.
     /// </summary>
-    private void SetOwnedApiScopesClaimTypes2(List<AssignTabPanelItem> items)
+    private void SetEditingOwnedApiScopesClaimTypes(List<AssignTabPanelItem> items)
     {
         OwnedApiScopesClaimTypes = items;
     }
@@ -97,7 +97,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
     /// <summary>
     /// Replaces the whole list; a null argument leaves the field null for later readers.
     /// </summary>
-    private void SetAllApiScopesClaimTypes(List<AssignTabPanelItem> items)
+    private void SetEditingAllApiScopesClaimTypes(List<AssignTabPanelItem> items)
     {
         AllApiScopesClaimTypes = items;
     }

@@ -316,7 +316,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(181, "AssignedItems", OwnedApiScopesClaimTypes);
             builder.AddComponentParameter(182, "AssignedItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetOwnedApiScopesClaimTypes));
             builder.AddComponentParameter(183, "AvailableItems", AllApiScopesClaimTypes);
-            builder.AddComponentParameter(184, "AvailableItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAllApiScopesClaimTypes2));
+            builder.AddComponentParameter(184, "AvailableItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, SetAllApiScopesClaimTypes));
             builder.CloseComponent();
         }
     }

@@ -60,7 +60,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         NewEntity.ClientId = value;
     }
 
-    private void RenderClientNameField2(RenderTreeBuilder builder)
+    private void RenderNewClientNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(139);
         builder.AddAttribute(140, "ChildContent", new RenderFragment(RenderClientNameEditor));
@@ -70,7 +70,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void RenderClientNameEditor(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(141);
-        builder.AddAttribute(142, "ChildContent", new RenderFragment(RenderClientNameLabel2));
+        builder.AddAttribute(142, "ChildContent", new RenderFragment(RenderNewClientNameLabel));
         builder.CloseComponent();
         builder.AddMarkupContent(145, "\r\n                                                ");
         builder.OpenComponent<TextEdit>(146);
@@ -81,7 +81,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.CloseComponent();
     }
 
-    private void RenderClientNameLabel2(RenderTreeBuilder builder)
+    private void RenderNewClientNameLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(143, L["ClientName"]);
         builder.AddContent(144, " *");
@@ -102,7 +102,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void RenderDescriptionEditor(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(158);
-        builder.AddAttribute(159, "ChildContent", new RenderFragment(RenderDescriptionLabel2));
+        builder.AddAttribute(159, "ChildContent", new RenderFragment(RenderNewClientDescriptionLabel));
         builder.CloseComponent();
         builder.AddMarkupContent(161, "\r\n                                                ");
         // MemoEdit gives the description a multi-line box where the other fields use single-line
@@ -115,7 +115,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.CloseComponent();
     }
 
-    private void RenderDescriptionLabel2(RenderTreeBuilder builder)
+    private void RenderNewClientDescriptionLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(160, L["Description"]);
     }
@@ -125,7 +125,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         NewEntity.Description = value;
     }
 
-    private void RenderClientUriField2(RenderTreeBuilder builder)
+    private void RenderNewClientUriField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(172);
         builder.AddAttribute(173, "ChildContent", new RenderFragment(RenderClientUriEditor));
@@ -163,7 +163,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void RenderFieldGroup(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(188);
-        builder.AddAttribute(189, "ChildContent", new RenderFragment(BuildLogoUriField2));
+        builder.AddAttribute(189, "ChildContent", new RenderFragment(BuildNewClientLogoUriField));
         builder.CloseComponent();
     }
 }

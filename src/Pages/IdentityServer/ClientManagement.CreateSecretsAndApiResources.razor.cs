@@ -27,23 +27,23 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         /// The renderer matches nodes between renders by these numbers, so changing or reusing one
         /// inside a method can make it patch the wrong element.
         /// </summary>
-        private void BuildClientSecretTypeAndValueFields2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretTypeAndValueFields(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(263);
-            builder.AddAttribute(264, "ChildContent", new RenderFragment(BuildClientSecretTypeField2));
+            builder.AddAttribute(264, "ChildContent", new RenderFragment(BuildNewClientSecretTypeField));
             builder.CloseComponent();
             // The whitespace markup keeps the same spacing between the two fields as the page's
             // other markup. It has no effect beyond layout.
             builder.AddMarkupContent(278, "\r\n\r\n                                                        ");
             builder.OpenComponent<Field>(279);
-            builder.AddAttribute(280, "ChildContent", new RenderFragment(BuildClientSecretValueField2));
+            builder.AddAttribute(280, "ChildContent", new RenderFragment(BuildNewClientSecretValueField));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretTypeField2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretTypeField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<FieldLabel>(265);
-            builder.AddAttribute(266, "ChildContent", new RenderFragment(BuildClientSecretTypeLabel2));
+            builder.AddAttribute(266, "ChildContent", new RenderFragment(BuildNewClientSecretTypeLabel));
             builder.CloseComponent();
             builder.AddMarkupContent(268, "\r\n                                                            ");
             builder.OpenComponent<Select<string>>(269);
@@ -51,13 +51,13 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             // binding on ClientSecret.Type. The expression names the bound property for validation
             // messages.
             builder.AddComponentParameter(270, "SelectedValue", ClientSecret.Type);
-            builder.AddComponentParameter(271, "SelectedValueChanged", EventCallback.Factory.Create<string>(this, SetClientSecretType2));
+            builder.AddComponentParameter(271, "SelectedValueChanged", EventCallback.Factory.Create<string>(this, SetNewClientSecretType));
             builder.AddComponentParameter(272, "SelectedValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => ClientSecret.Type));
             builder.AddAttribute(273, "ChildContent", new RenderFragment(BuildSecretTypeSelectItems));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretTypeLabel2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretTypeLabel(RenderTreeBuilder builder)
         {
             builder.AddContent(267, (string)L["Type"]);
         }
@@ -66,7 +66,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         /// Writes the choice straight into the secret being edited. Nothing is saved until the
         /// secret is added through the add-new button.
         /// </summary>
-        private void SetClientSecretType2(string value)
+        private void SetNewClientSecretType(string value)
         {
             ClientSecret.Type = value;
         }
@@ -86,27 +86,27 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             }
         }
 
-        private void BuildClientSecretValueField2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretValueField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<FieldLabel>(281);
-            builder.AddAttribute(282, "ChildContent", new RenderFragment(BuildClientSecretValueLabel2));
+            builder.AddAttribute(282, "ChildContent", new RenderFragment(BuildNewClientSecretValueLabel));
             builder.CloseComponent();
             builder.AddMarkupContent(284, "\r\n                                                            ");
             builder.OpenComponent<TextEdit>(285);
             // Text, TextChanged and TextExpression bind the secret value two ways. The change
             // callback keeps ClientSecret.Value in step with what is typed.
             builder.AddComponentParameter(286, "Text", ClientSecret.Value);
-            builder.AddComponentParameter(287, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientSecretValue2));
+            builder.AddComponentParameter(287, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientSecretValue));
             builder.AddComponentParameter(288, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => ClientSecret.Value));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretValueLabel2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretValueLabel(RenderTreeBuilder builder)
         {
             builder.AddContent(283, (string)L["Value"]);
         }
 
-        private void SetClientSecretValue2(string value)
+        private void SetNewClientSecretValue(string value)
         {
             ClientSecret.Value = value;
         }
@@ -114,53 +114,53 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         private void BuildClientSecretDescriptionAndExpirationFields(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(293);
-            builder.AddAttribute(294, "ChildContent", new RenderFragment(BuildClientSecretDescriptionField2));
+            builder.AddAttribute(294, "ChildContent", new RenderFragment(BuildNewClientSecretDescriptionField));
             builder.CloseComponent();
             builder.AddMarkupContent(303, "\r\n                                                        ");
             builder.OpenComponent<Field>(304);
-            builder.AddAttribute(305, "ChildContent", new RenderFragment(BuildClientSecretExpirationField2));
+            builder.AddAttribute(305, "ChildContent", new RenderFragment(BuildNewClientSecretExpirationField));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretDescriptionField2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretDescriptionField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<FieldLabel>(295);
-            builder.AddAttribute(296, "ChildContent", new RenderFragment(BuildClientSecretDescriptionLabel2));
+            builder.AddAttribute(296, "ChildContent", new RenderFragment(BuildNewClientSecretDescriptionLabel));
             builder.CloseComponent();
             builder.AddMarkupContent(298, "\r\n                                                            ");
             builder.OpenComponent<TextEdit>(299);
             builder.AddComponentParameter(300, "Text", ClientSecret.Description);
-            builder.AddComponentParameter(301, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientSecretDescription2));
+            builder.AddComponentParameter(301, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientSecretDescription));
             builder.AddComponentParameter(302, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => ClientSecret.Description));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretDescriptionLabel2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretDescriptionLabel(RenderTreeBuilder builder)
         {
             builder.AddContent(297, (string)L["Description"]);
         }
 
-        private void SetClientSecretDescription2(string value)
+        private void SetNewClientSecretDescription(string value)
         {
             ClientSecret.Description = value;
         }
 
-        private void BuildClientSecretExpirationField2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretExpirationField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<FieldLabel>(306);
-            builder.AddAttribute(307, "ChildContent", new RenderFragment(BuildClientSecretExpirationLabel2));
+            builder.AddAttribute(307, "ChildContent", new RenderFragment(BuildNewClientSecretExpirationLabel));
             builder.CloseComponent();
             builder.AddMarkupContent(309, "\r\n                                                            ");
             // DateEdit is typed as DateTime? so the expiration can be left empty. The change
             // callback can pass null back when the date is cleared.
             builder.OpenComponent<DateEdit<DateTime?>>(310);
             builder.AddComponentParameter(311, "Date", ClientSecret.Expiration);
-            builder.AddComponentParameter(312, "DateChanged", EventCallback.Factory.Create<DateTime?>(this, SetClientSecretExpiration2));
+            builder.AddComponentParameter(312, "DateChanged", EventCallback.Factory.Create<DateTime?>(this, SetNewClientSecretExpiration));
             builder.AddComponentParameter(313, "DateExpression", (System.Linq.Expressions.Expression<Func<DateTime?>>)(() => ClientSecret.Expiration));
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretExpirationLabel2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretExpirationLabel(RenderTreeBuilder builder)
         {
             builder.AddContent(308, (string)L["Expiration"]);
         }
@@ -168,7 +168,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         /// <summary>
         /// Accepts null and stores it unchanged, leaving the secret with no expiration.
         /// </summary>
-        private void SetClientSecretExpiration2(DateTime? value)
+        private void SetNewClientSecretExpiration(DateTime? value)
         {
             ClientSecret.Expiration = value;
         }
@@ -190,10 +190,10 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         /// The header and the body are separate fragments. The header does not depend on
         /// ClientSecrets and keeps the same five columns whatever the body holds.
         /// </summary>
-        private void BuildClientSecretsTable2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretsTable(RenderTreeBuilder builder)
         {
             builder.OpenComponent<TableHeader>(329);
-            builder.AddAttribute(330, "ChildContent", new RenderFragment(BuildClientSecretsTableHeader2));
+            builder.AddAttribute(330, "ChildContent", new RenderFragment(BuildNewClientSecretsTableHeader));
             builder.CloseComponent();
             builder.AddMarkupContent(350, "\r\n                                                ");
             builder.OpenComponent<TableBody>(351);
@@ -201,7 +201,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void BuildClientSecretsTableHeader2(RenderTreeBuilder builder)
+        private void BuildNewClientSecretsTableHeader(RenderTreeBuilder builder)
         {
             builder.OpenComponent<TableRow>(331);
             builder.AddAttribute(332, "ChildContent", new RenderFragment(BuildClientSecretsTableHeaderRow));
@@ -211,19 +211,19 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
         private void BuildClientSecretsTableHeaderRow(RenderTreeBuilder builder)
         {
             builder.OpenComponent<TableHeaderCell>(333);
-            builder.AddAttribute(334, "ChildContent", new RenderFragment(BuildTypeHeaderCell2));
+            builder.AddAttribute(334, "ChildContent", new RenderFragment(BuildNewSecretTypeHeaderCell));
             builder.CloseComponent();
             builder.AddMarkupContent(336, "\r\n                                                        ");
             builder.OpenComponent<TableHeaderCell>(337);
-            builder.AddAttribute(338, "ChildContent", new RenderFragment(BuildValueHeaderCell2));
+            builder.AddAttribute(338, "ChildContent", new RenderFragment(BuildNewSecretValueHeaderCell));
             builder.CloseComponent();
             builder.AddMarkupContent(340, "\r\n                                                        ");
             builder.OpenComponent<TableHeaderCell>(341);
-            builder.AddAttribute(342, "ChildContent", new RenderFragment(BuildDescriptionHeaderCell2));
+            builder.AddAttribute(342, "ChildContent", new RenderFragment(BuildNewSecretDescriptionHeaderCell));
             builder.CloseComponent();
             builder.AddMarkupContent(344, "\r\n                                                        ");
             builder.OpenComponent<TableHeaderCell>(345);
-            builder.AddAttribute(346, "ChildContent", new RenderFragment(BuildExpirationHeaderCell2));
+            builder.AddAttribute(346, "ChildContent", new RenderFragment(BuildNewSecretExpirationHeaderCell));
             builder.CloseComponent();
             builder.AddMarkupContent(348, "\r\n                                                        ");
             // The fifth header cell stays empty on purpose. It sits over the column that holds
@@ -232,22 +232,22 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void BuildTypeHeaderCell2(RenderTreeBuilder builder)
+        private void BuildNewSecretTypeHeaderCell(RenderTreeBuilder builder)
         {
             builder.AddContent(335, (string)L["Type"]);
         }
 
-        private void BuildValueHeaderCell2(RenderTreeBuilder builder)
+        private void BuildNewSecretValueHeaderCell(RenderTreeBuilder builder)
         {
             builder.AddContent(339, (string)L["Value"]);
         }
 
-        private void BuildDescriptionHeaderCell2(RenderTreeBuilder builder)
+        private void BuildNewSecretDescriptionHeaderCell(RenderTreeBuilder builder)
         {
             builder.AddContent(343, (string)L["Description"]);
         }
 
-        private void BuildExpirationHeaderCell2(RenderTreeBuilder builder)
+        private void BuildNewSecretExpirationHeaderCell(RenderTreeBuilder builder)
         {
             builder.AddContent(347, (string)L["Expiration"]);
         }

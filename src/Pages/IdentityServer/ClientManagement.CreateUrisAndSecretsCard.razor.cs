@@ -18,7 +18,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     /// Sequence numbers must stay constant and unique per builder call, since the renderer diffs by
     /// them; reusing or reordering them across renders breaks change tracking.
     /// </summary>
-    private void BuildLogoUriField2(RenderTreeBuilder builder)
+    private void BuildNewClientLogoUriField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(190);
         builder.AddAttribute(191, "ChildContent", new RenderFragment(RenderLogoUriLabel));
@@ -28,7 +28,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(195, "Text", NewEntity.LogoUri);
         // Writes the edited text straight into NewEntity, so the form and the entity stay in step
         // without a separate save step for this field.
-        builder.AddComponentParameter(196, "TextChanged", EventCallback.Factory.Create<string>(this, SetLogoUri2));
+        builder.AddComponentParameter(196, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientLogoUri));
         // The expression identifies NewEntity.LogoUri as the bound field, which is how validation
         // ties its messages to this input; it must point at the same property the Text value and
         // setter use.
@@ -44,7 +44,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddContent(192, L["LogoUri"].Value);
     }
 
-    private void SetLogoUri2(string value)
+    private void SetNewClientLogoUri(string value)
     {
         NewEntity.LogoUri = value;
     }
@@ -53,7 +53,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     {
         builder.OpenComponent<Check<bool>>(203);
         builder.AddComponentParameter(204, "Checked", NewEntity.RequireConsent);
-        builder.AddComponentParameter(205, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetRequireConsent2));
+        builder.AddComponentParameter(205, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetNewClientRequireConsent));
         // The checked expression must name NewEntity.RequireConsent so the check box takes part in
         // form validation for that property.
         builder.AddComponentParameter(206, "CheckedExpression", (Expression<Func<bool>>)(() => NewEntity.RequireConsent));
@@ -61,7 +61,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.CloseComponent();
     }
 
-    private void SetRequireConsent2(bool value)
+    private void SetNewClientRequireConsent(bool value)
     {
         NewEntity.RequireConsent = value;
     }
@@ -154,7 +154,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         NewEntity.LogoutUrl = value;
     }
 
-    private void BuildClientSecretsCard2(RenderTreeBuilder builder)
+    private void BuildNewClientSecretsCard(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Card>(253);
         builder.AddComponentParameter(254, "Class", "bg-light shadow-none mb-3");
@@ -167,7 +167,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
             builder.OpenComponent<Table>(325);
             builder.AddComponentParameter(326, "hoverable-rows", "true");
             builder.AddComponentParameter(327, "responsive-sm", "true");
-            builder.AddAttribute(328, "ChildContent", new RenderFragment(BuildClientSecretsTable2));
+            builder.AddAttribute(328, "ChildContent", new RenderFragment(BuildNewClientSecretsTable));
             builder.CloseComponent();
         }
     }
@@ -203,7 +203,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.OpenComponent<Column>(260);
         // Two half-width columns split the secret inputs side by side within the row.
         builder.AddComponentParameter(261, "size", "_6");
-        builder.AddAttribute(262, "ChildContent", new RenderFragment(BuildClientSecretTypeAndValueFields2));
+        builder.AddAttribute(262, "ChildContent", new RenderFragment(BuildNewClientSecretTypeAndValueFields));
         builder.CloseComponent();
         builder.AddMarkupContent(289, "\r\n                                                    ");
         builder.OpenComponent<Column>(290);

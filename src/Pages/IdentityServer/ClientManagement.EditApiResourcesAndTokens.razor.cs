@@ -86,7 +86,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     /// Header plus a two-column row: the resources assigned to the client on the left, the
     /// unassigned ones on the right.
     /// </summary>
-    private void RenderApiResourcesSection2(RenderTreeBuilder builder)
+    private void RenderEditingApiResourcesSection(RenderTreeBuilder builder)
     {
         builder.OpenElement(1088, "h2");
         builder.AddContent(1089, L["ApiResources"].Value);
@@ -102,16 +102,16 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.OpenComponent<Column>(1093);
         // Two half-width columns, so the assigned and available cards sit side by side.
         builder.AddComponentParameter(1094, "size", "_6");
-        builder.AddAttribute(1095, "ChildContent", new RenderFragment(RenderAssignedApiResourcesCard2));
+        builder.AddAttribute(1095, "ChildContent", new RenderFragment(RenderEditingAssignedApiResourcesCard));
         builder.CloseComponent();
         builder.AddMarkupContent(1131, "\r\n                                        ");
         builder.OpenComponent<Column>(1132);
         builder.AddComponentParameter(1133, "size", "_6");
-        builder.AddAttribute(1134, "ChildContent", new RenderFragment(RenderAvailableApiResourcesCard2));
+        builder.AddAttribute(1134, "ChildContent", new RenderFragment(RenderEditingAvailableApiResourcesCard));
         builder.CloseComponent();
     }
 
-    private void RenderAssignedApiResourcesCard2(RenderTreeBuilder builder)
+    private void RenderEditingAssignedApiResourcesCard(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Card>(1096);
         builder.AddAttribute(1097, "ChildContent", new RenderFragment(RenderAssignedCardContent));
@@ -210,7 +210,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         }
     }
 
-    private void RenderAvailableApiResourcesCard2(RenderTreeBuilder builder)
+    private void RenderEditingAvailableApiResourcesCard(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Card>(1135);
         builder.AddAttribute(1136, "ChildContent", new RenderFragment(RenderAvailableCardContent));

@@ -88,7 +88,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.OpenElement(795, "div");
         builder.AddAttribute(796, "class", "pt-3 pb-5 clearfix");
         builder.OpenComponent<Field>(797);
-        builder.AddAttribute(798, "ChildContent", new RenderFragment(RenderCallbackUrlField2));
+        builder.AddAttribute(798, "ChildContent", new RenderFragment(RenderEditingCallbackUrlField));
         builder.CloseComponent();
         builder.AddMarkupContent(807, "\r\n                                            ");
         builder.OpenComponent<Button>(808);
@@ -111,10 +111,10 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         }
     }
 
-    private void RenderCallbackUrlField2(RenderTreeBuilder builder)
+    private void RenderEditingCallbackUrlField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(799);
-        builder.AddAttribute(800, "ChildContent", new RenderFragment(RenderCallbackUrlLabel2));
+        builder.AddAttribute(800, "ChildContent", new RenderFragment(RenderEditingCallbackUrlLabel));
         builder.CloseComponent();
         builder.AddMarkupContent(802, "\r\n                                                ");
         builder.OpenComponent<TextEdit>(803);
@@ -126,7 +126,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.CloseComponent();
     }
 
-    private void RenderCallbackUrlLabel2(RenderTreeBuilder builder)
+    private void RenderEditingCallbackUrlLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(801, L["Uri"]);
     }

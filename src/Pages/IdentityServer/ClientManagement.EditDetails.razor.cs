@@ -32,7 +32,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddMarkupContent(624, "\r\n                                        ");
         builder.OpenComponent<Validation>(625);
         builder.AddComponentParameter(626, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(MessageLocalizer.Localize));
-        builder.AddAttribute(627, "ChildContent", new RenderFragment(RenderDescriptionField2));
+        builder.AddAttribute(627, "ChildContent", new RenderFragment(RenderEditingDescriptionField));
         builder.CloseComponent();
         builder.AddMarkupContent(640, "\r\n                                        ");
         builder.OpenComponent<Validation>(641);
@@ -119,7 +119,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // Text reads the current value on every render. TextChanged writes it back, and together
         // they form a two-way binding.
         builder.AddComponentParameter(619, "Text", EditingEntity.ClientName);
-        builder.AddComponentParameter(620, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientName2));
+        builder.AddComponentParameter(620, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingClientName));
         // Validation uses this expression to find which model property the field belongs to.
         // Without it, the errors for ClientName would not attach to this input.
         builder.AddComponentParameter(621, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.ClientName));
@@ -139,12 +139,12 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     /// Assigns the typed text directly, without trimming or null checks. An empty or null value
     /// reaches the entity as it is, and validation decides whether it is accepted.
     /// </summary>
-    private void SetClientName2(string value)
+    private void SetEditingClientName(string value)
     {
         EditingEntity.ClientName = value;
     }
 
-    private void RenderDescriptionField2(RenderTreeBuilder builder)
+    private void RenderEditingDescriptionField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(628);
         builder.AddAttribute(629, "ChildContent", new RenderFragment(RenderDescriptionInput));
@@ -161,9 +161,9 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         // validation work the same way as the single-line fields.
         builder.OpenComponent<MemoEdit>(634);
         builder.AddComponentParameter(635, "Text", EditingEntity.Description);
-        builder.AddComponentParameter(636, "TextChanged", EventCallback.Factory.Create<string>(this, SetDescription2));
+        builder.AddComponentParameter(636, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingDescription));
         // This ties validation messages to Description. The expression must point to the same
-        // property that SetDescription2 writes.
+        // property that SetEditingDescription writes.
         builder.AddComponentParameter(637, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.Description));
         builder.AddAttribute(638, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
         builder.CloseComponent();
@@ -175,9 +175,9 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     }
 
     /// <summary>
-    /// Writes the value as typed, the same way SetClientName2 does.
+    /// Writes the value as typed, the same way SetEditingClientName does.
     /// </summary>
-    private void SetDescription2(string value)
+    private void SetEditingDescription(string value)
     {
         EditingEntity.Description = value;
     }
@@ -197,8 +197,8 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddMarkupContent(649, "\r\n                                                ");
         builder.OpenComponent<TextEdit>(650);
         builder.AddComponentParameter(651, "Text", EditingEntity.ClientUri);
-        builder.AddComponentParameter(652, "TextChanged", EventCallback.Factory.Create<string>(this, SetClientUri2));
-        // This expression must match the property written by SetClientUri2. If they differ, errors
+        builder.AddComponentParameter(652, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingClientUri));
+        // This expression must match the property written by SetEditingClientUri. If they differ, errors
         // would appear under a field whose value isn't the one being validated.
         builder.AddComponentParameter(653, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.ClientUri));
         builder.AddAttribute(654, "Feedback", FeedbackFragmentCache.ValidationErrorFragment ??= new RenderFragment(FeedbackFragmentCache.Instance.RenderValidationError));
@@ -208,7 +208,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     /// <summary>
     /// No URI format check happens here. Any check comes from validation on the entity.
     /// </summary>
-    private void SetClientUri2(string value)
+    private void SetEditingClientUri(string value)
     {
         EditingEntity.ClientUri = value;
     }

@@ -322,16 +322,16 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     {
         x.OpenComponent<Blazorise.Check<bool>>(1522);
         x.AddComponentParameter(1523, "Checked", EditingEntity.EnableLocalLogin);
-        // SetEnableLocalLogin2 writes the new bool back to EditingEntity.EnableLocalLogin. The
+        // SetEnableLocalLoginOnRestrictionsTab writes the new bool back to EditingEntity.EnableLocalLogin. The
         // expression passed in the next parameter must point at that same property for field
         // validation to match.
-        x.AddComponentParameter(1524, "CheckedChanged", EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback<bool>(this, SetEnableLocalLogin2, EditingEntity.EnableLocalLogin)));
+        x.AddComponentParameter(1524, "CheckedChanged", EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback<bool>(this, SetEnableLocalLoginOnRestrictionsTab, EditingEntity.EnableLocalLogin)));
         x.AddComponentParameter(1525, "CheckedExpression", (Expression<Func<bool>>)(() => EditingEntity.EnableLocalLogin));
         x.AddAttribute(1526, "ChildContent", (RenderFragment)BuildEnableLocalLoginLabel);
         x.CloseComponent();
     }
 
-    private void SetEnableLocalLogin2(bool x)
+    private void SetEnableLocalLoginOnRestrictionsTab(bool x)
     {
         EditingEntity.EnableLocalLogin = x;
     }

@@ -213,7 +213,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(249, "\r\n                                    ");
             builder.OpenComponent<TabPanel>(250);
             builder.AddComponentParameter(251, "Name", "secrets");
-            builder.AddAttribute(252, "ChildContent", (RenderFragment)BuildClientSecretsCard2);
+            builder.AddAttribute(252, "ChildContent", (RenderFragment)BuildNewClientSecretsCard);
             builder.CloseComponent();
             builder.AddMarkupContent(382, "\r\n                                    ");
             // Identity resources use the assign panel directly instead of a TabPanel. The panel
@@ -250,7 +250,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(135, "\r\n                                        ");
             builder.OpenComponent<Validation>(136);
             builder.AddComponentParameter(137, "MessageLocalizer", (Func<string, IEnumerable<string>, string>)MessageLocalizer.Localize);
-            builder.AddAttribute(138, "ChildContent", (RenderFragment)RenderClientNameField2);
+            builder.AddAttribute(138, "ChildContent", (RenderFragment)RenderNewClientNameField);
             builder.CloseComponent();
             builder.AddMarkupContent(152, "\r\n                                        ");
             builder.OpenComponent<Validation>(153);
@@ -260,7 +260,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(168, "\r\n                                        ");
             builder.OpenComponent<Validation>(169);
             builder.AddComponentParameter(170, "MessageLocalizer", (Func<string, IEnumerable<string>, string>)MessageLocalizer.Localize);
-            builder.AddAttribute(171, "ChildContent", (RenderFragment)RenderClientUriField2);
+            builder.AddAttribute(171, "ChildContent", (RenderFragment)RenderNewClientUriField);
             builder.CloseComponent();
             builder.AddMarkupContent(184, "\r\n                                        ");
             builder.OpenComponent<Validation>(185);

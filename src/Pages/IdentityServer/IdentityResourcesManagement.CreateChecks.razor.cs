@@ -28,7 +28,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         // NewEntity.Enabled; it must point at the same property that Checked reads and
         // CheckedChanged writes.
         builder.AddComponentParameter(146, "CheckedExpression", (Expression<Func<bool>>)(() => NewEntity.Enabled));
-        builder.AddAttribute(147, "ChildContent", (RenderFragment)RenderEnabledLabel2);
+        builder.AddAttribute(147, "ChildContent", (RenderFragment)RenderNewEntityEnabledLabel);
         builder.CloseComponent();
     }
 
@@ -37,7 +37,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         NewEntity.Enabled = value;
     }
 
-    private void RenderEnabledLabel2(RenderTreeBuilder builder)
+    private void RenderNewEntityEnabledLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(148, (string)L["Enabled"]);
     }
@@ -48,7 +48,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddComponentParameter(153, "Checked", NewEntity.Required);
         builder.AddComponentParameter(154, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetNewEntityRequired));
         builder.AddComponentParameter(155, "CheckedExpression", (Expression<Func<bool>>)(() => NewEntity.Required));
-        builder.AddAttribute(156, "ChildContent", (RenderFragment)RenderRequiredLabel2);
+        builder.AddAttribute(156, "ChildContent", (RenderFragment)RenderNewEntityRequiredLabel);
         builder.CloseComponent();
     }
 
@@ -57,7 +57,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         NewEntity.Required = value;
     }
 
-    private void RenderRequiredLabel2(RenderTreeBuilder builder)
+    private void RenderNewEntityRequiredLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(157, (string)L["Required"]);
     }

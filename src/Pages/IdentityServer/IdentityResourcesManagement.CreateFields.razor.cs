@@ -49,7 +49,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.CloseComponent();
         builder.OpenComponent<Blazorise.Validation>(109);
         builder.AddComponentParameter(110, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(MessageLocalizer.Localize));
-        builder.AddAttribute(111, "ChildContent", new RenderFragment(BuildDisplayNameField2));
+        builder.AddAttribute(111, "ChildContent", new RenderFragment(BuildNewEntityDisplayNameField));
         builder.CloseComponent();
         builder.OpenComponent<Blazorise.Validation>(125);
         builder.AddComponentParameter(126, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(MessageLocalizer.Localize));
@@ -79,14 +79,14 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
     private void BuildNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.Field>(94);
-        builder.AddAttribute(95, "ChildContent", new RenderFragment(BuildNameFieldContent2));
+        builder.AddAttribute(95, "ChildContent", new RenderFragment(BuildNewEntityNameFieldContent));
         builder.CloseComponent();
     }
 
-    private void BuildNameFieldContent2(RenderTreeBuilder builder)
+    private void BuildNewEntityNameFieldContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.FieldLabel>(96);
-        builder.AddAttribute(97, "ChildContent", new RenderFragment(BuildNameLabel2));
+        builder.AddAttribute(97, "ChildContent", new RenderFragment(BuildNewEntityNameLabel));
         builder.CloseComponent();
         builder.OpenComponent<Blazorise.TextEdit>(101);
         // The name box is the first field of the dialog, so it takes focus when the dialog opens.
@@ -103,7 +103,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.CloseComponent();
     }
 
-    private void BuildNameLabel2(RenderTreeBuilder builder)
+    private void BuildNewEntityNameLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(98, L["Name"].Value);
         // The asterisk marks Name as the required field; it is literal text, not localized.
@@ -117,14 +117,14 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         NewEntity.Name = value;
     }
 
-    private void BuildDisplayNameField2(RenderTreeBuilder builder)
+    private void BuildNewEntityDisplayNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.Field>(112);
-        builder.AddAttribute(113, "ChildContent", new RenderFragment(BuildDisplayNameFieldContent2));
+        builder.AddAttribute(113, "ChildContent", new RenderFragment(BuildNewEntityDisplayNameFieldContent));
         builder.CloseComponent();
     }
 
-    private void BuildDisplayNameFieldContent2(RenderTreeBuilder builder)
+    private void BuildNewEntityDisplayNameFieldContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Blazorise.FieldLabel>(114);
         builder.AddAttribute(115, "ChildContent", new RenderFragment(BuildDisplayNameLabel));

@@ -120,7 +120,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(325, "CheckedChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback(this, SetEmphasize, EditingEntity.Emphasize))));
             builder.AddComponentParameter(326, "CheckedExpression", RuntimeHelpers.TypeCheck<Expression<Func<bool>>>(() => EditingEntity.Emphasize));
             // The label is built from a localized string and looked up again on every render.
-            builder.AddAttribute(327, "ChildContent", (RenderFragment)RenderEmphasizeLabel2);
+            builder.AddAttribute(327, "ChildContent", (RenderFragment)RenderEditingEmphasizeLabel);
             builder.CloseComponent();
         }
 
@@ -129,7 +129,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             EditingEntity.Emphasize = value;
         }
 
-        private void RenderEmphasizeLabel2(RenderTreeBuilder builder)
+        private void RenderEditingEmphasizeLabel(RenderTreeBuilder builder)
         {
             builder.AddContent(328, (string)L["Emphasize"]);
         }

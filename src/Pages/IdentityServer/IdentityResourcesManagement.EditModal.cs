@@ -165,7 +165,7 @@ public partial class IdentityResourcesManagement
         // Every Validation shares one localizer, so messages come out in the page's language
         // rather than as raw keys.
         builder.AddComponentParameter(254, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(MessageLocalizer.Localize));
-        builder.AddAttribute(255, "ChildContent", new RenderFragment(BuildNameField2));
+        builder.AddAttribute(255, "ChildContent", new RenderFragment(BuildEditingNameField));
         builder.CloseComponent();
         builder.AddMarkupContent(270, "\r\n                                        ");
         builder.OpenComponent<Validation>(271);
@@ -204,7 +204,7 @@ public partial class IdentityResourcesManagement
         builder.CloseComponent();
     }
 
-    private void BuildNameField2(RenderTreeBuilder builder)
+    private void BuildEditingNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(256);
         builder.AddAttribute(257, "ChildContent", new RenderFragment(BuildNameFieldContent));
@@ -257,7 +257,7 @@ public partial class IdentityResourcesManagement
     private void BuildDisplayNameFieldContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(276);
-        builder.AddAttribute(277, "ChildContent", new RenderFragment(BuildDisplayNameLabel2));
+        builder.AddAttribute(277, "ChildContent", new RenderFragment(BuildEditingDisplayNameLabel));
         builder.CloseComponent();
         builder.AddMarkupContent(279, "\r\n                                                ");
         builder.OpenComponent<TextEdit>(280);
@@ -270,7 +270,7 @@ public partial class IdentityResourcesManagement
         builder.CloseComponent();
     }
 
-    private void BuildDisplayNameLabel2(RenderTreeBuilder builder)
+    private void BuildEditingDisplayNameLabel(RenderTreeBuilder builder)
     {
         builder.AddContent(278, (string)L["DisplayName"]);
     }
