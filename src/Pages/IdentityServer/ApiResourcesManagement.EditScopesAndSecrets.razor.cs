@@ -149,7 +149,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         builder.AddMarkupContent(418, "\r\n                                                ");
         builder.OpenComponent<Button>(419);
         builder.AddComponentParameter(420, "Color", Color.Primary);
-        builder.AddComponentParameter(421, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(421, "Size", Size.Small);
         builder.AddComponentParameter(422, "Class", "float-end");
         // Clicking hands the typed-in secret to AddEditingSecret. The fields below edit
         // EditingApiResourceSecret in place, so they show whatever that member holds after the

@@ -72,7 +72,7 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         builder.OpenComponent<ExtensionProperties<UpdateApiResourceDto, AbpIdentityServerResource>>(340);
         builder.AddComponentParameter(341, "Entity", EditingEntity);
         builder.AddComponentParameter(342, "LH", MessageLocalizer);
-        builder.AddComponentParameter(343, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.EditModal);
+        builder.AddComponentParameter(343, "ModalType", ExtensionPropertyModalType.EditModal);
         builder.CloseComponent();
     }
 

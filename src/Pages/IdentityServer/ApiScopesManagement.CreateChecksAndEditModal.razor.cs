@@ -219,7 +219,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         builder.OpenComponent<Validations>(241);
         // Validation binds to EditingEntity, so the edit form validates the entity being edited
         // rather than NewEntity used by the create checkboxes.
-        builder.AddComponentParameter(242, "Model", (object)EditingEntity);
+        builder.AddComponentParameter(242, "Model", EditingEntity);
         // Validation does not run when the modal opens, so a fresh form shows no errors until the
         // user edits or submits.
         builder.AddComponentParameter(243, "ValidateOnLoad", false);

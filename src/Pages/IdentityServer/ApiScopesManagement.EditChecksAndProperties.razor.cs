@@ -120,7 +120,7 @@ public partial class ApiScopesManagement : AbpCrudPageBase<IApiScopeAppService, 
         builder.AddMarkupContent(363, "\r\n                                            ");
         builder.OpenComponent<Button>(364);
         builder.AddComponentParameter(365, "Color", Color.Primary);
-        builder.AddComponentParameter(366, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(366, "Size", Size.Small);
         builder.AddComponentParameter(367, "Class", "float-end mb-2");
         // The click only adds the pending key/value in EditingApiScopeProperty; the table below
         // appears once that produces a first property.

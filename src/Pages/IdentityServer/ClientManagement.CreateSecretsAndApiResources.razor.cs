@@ -293,7 +293,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
                     {
                         // Expiration is a nullable DateTime and is passed as object to use the
                         // general AddContent overload. A null value renders as an empty cell.
-                        cellBuilder.AddContent(373, (object)clientSecret.Expiration);
+                        cellBuilder.AddContent(373, clientSecret.Expiration);
                     }));
                     rowBuilder.CloseComponent();
                     rowBuilder.AddMarkupContent(374, "\r\n                                                            ");
@@ -435,7 +435,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
                             // The current selection is read again from the client's scope map on
                             // every render, so the multi-select always mirrors that map rather
                             // than keeping its own copy.
-                            menuBuilder.AddComponentParameter(431, "SelectedValues", (IReadOnlyList<string>)AssignedApiResourceScopes[apiResource.Name]);
+                            menuBuilder.AddComponentParameter(431, "SelectedValues", AssignedApiResourceScopes[apiResource.Name]);
                             // apiResource is captured per iteration, because a foreach variable is
                             // fresh on each pass, so every dropdown reports changes under its own
                             // resource name.

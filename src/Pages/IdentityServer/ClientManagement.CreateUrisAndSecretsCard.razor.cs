@@ -189,7 +189,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(316, "Color", Color.Primary);
         // The cast is needed because the parameter is nullable; a plain Size value would not match
         // the expected parameter type.
-        builder.AddComponentParameter(317, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(317, "Size", Size.Small);
         builder.AddComponentParameter(318, "Class", "float-end");
         // Clicking runs AddClientSecret with this component as the callback target, so the
         // component rerenders after the handler returns.

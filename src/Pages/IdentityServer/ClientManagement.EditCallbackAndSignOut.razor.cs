@@ -218,7 +218,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddComponentParameter(856, "Color", Color.Primary);
         // The cast to nullable Size matches the parameter's type. A bare enum would not match when
         // the parameter is set by name.
-        builder.AddComponentParameter(857, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(857, "Size", Size.Small);
         builder.AddComponentParameter(858, "Class", "float-end mb-2");
         builder.AddComponentParameter(859, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingSignOutUrl));
         builder.AddAttribute(860, "ChildContent", new RenderFragment(RenderAddSignOutUrlButtonContent));

@@ -33,7 +33,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddMarkupContent(910, "\r\n                                            ");
         builder.OpenComponent<Button>(911);
         builder.AddComponentParameter(912, "Color", Color.Primary);
-        builder.AddComponentParameter(913, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(913, "Size", Size.Small);
         builder.AddComponentParameter(914, "Class", "float-end mb-2");
         // Adding reads whatever is currently in the editing origin text, which the text box keeps
         // in sync through its change callback.
@@ -188,7 +188,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.AddMarkupContent(1004, "\r\n                                                            ");
         builder.OpenComponent<Button>(1005);
         builder.AddComponentParameter(1006, "Color", Color.Primary);
-        builder.AddComponentParameter(1007, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(1007, "Size", Size.Small);
         builder.AddComponentParameter(1008, "Class", "float-end");
         // Adding uses the pending type, value, description and expiry currently held in the
         // editing secret.

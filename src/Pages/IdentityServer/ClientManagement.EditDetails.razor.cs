@@ -95,7 +95,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         builder.OpenComponent<ExtensionProperties<UpdateClientDto, Volo.Abp.IdentityServer.Localization.AbpIdentityServerResource>>(784);
         builder.AddComponentParameter(785, "Entity", EditingEntity);
         builder.AddComponentParameter(786, "LH", MessageLocalizer);
-        builder.AddComponentParameter(787, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.EditModal);
+        builder.AddComponentParameter(787, "ModalType", ExtensionPropertyModalType.EditModal);
         builder.CloseComponent();
     }
 

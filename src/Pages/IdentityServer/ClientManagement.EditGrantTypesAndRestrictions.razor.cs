@@ -35,7 +35,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         x.AddMarkupContent(1443, "\r\n                                            ");
         x.OpenComponent<Blazorise.Button>(1444);
         x.AddComponentParameter(1445, "Color", Blazorise.Color.Primary);
-        x.AddComponentParameter(1446, "Size", (Blazorise.Size?)Blazorise.Size.Small);
+        x.AddComponentParameter(1446, "Size", Blazorise.Size.Small);
         x.AddComponentParameter(1447, "Class", "float-end");
         // Clicking runs AddEditingGrantType, which is expected to take the current GrantType or
         // CustomGrantType into AllowedGrantTypes. The table below only reflects the collection
@@ -213,7 +213,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         x.AddMarkupContent(1491, "\r\n                                            ");
         x.OpenComponent<Blazorise.Button>(1492);
         x.AddComponentParameter(1493, "Color", Blazorise.Color.Primary);
-        x.AddComponentParameter(1494, "Size", (Blazorise.Size?)Blazorise.Size.Small);
+        x.AddComponentParameter(1494, "Size", Blazorise.Size.Small);
         x.AddComponentParameter(1495, "Class", "float-end mb-2");
         // AddEditingRestriction consumes the text in Restriction. The field above only edits that
         // pending value and does not change IdentityProviderRestrictions by itself.
@@ -359,7 +359,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
         x.AddMarkupContent(1566, "\r\n                                            ");
         x.OpenComponent<Blazorise.Button>(1567);
         x.AddComponentParameter(1568, "Color", Blazorise.Color.Primary);
-        x.AddComponentParameter(1569, "Size", (Blazorise.Size?)Blazorise.Size.Small);
+        x.AddComponentParameter(1569, "Size", Blazorise.Size.Small);
         x.AddComponentParameter(1570, "Class", "float-end mb-2");
         // AddEditingClientProperty takes the pending key and value from the two half-width columns
         // and adds them as an entry in Properties.

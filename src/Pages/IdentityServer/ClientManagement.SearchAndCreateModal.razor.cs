@@ -188,7 +188,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.OpenComponent<Validations>(111);
             // Validation runs against NewEntity. If NewEntity is replaced with a new instance,
             // this parameter must see the new one, or fields are checked against a stale object.
-            builder.AddComponentParameter(112, "Model", (object)NewEntity);
+            builder.AddComponentParameter(112, "Model", NewEntity);
             // Errors stay hidden until validation is triggered explicitly, so an empty new client
             // does not open already marked invalid.
             builder.AddComponentParameter(113, "ValidateOnLoad", false);
@@ -280,7 +280,7 @@ namespace Volo.Abp.IdentityServer.Blazor.Pages.IdentityServer
             builder.OpenComponent<ExtensionProperties<CreateClientDto, AbpIdentityServerResource>>(210);
             builder.AddComponentParameter(211, "Entity", NewEntity);
             builder.AddComponentParameter(212, "LH", MessageLocalizer);
-            builder.AddComponentParameter(213, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.CreateModal);
+            builder.AddComponentParameter(213, "ModalType", ExtensionPropertyModalType.CreateModal);
             builder.CloseComponent();
         }
 

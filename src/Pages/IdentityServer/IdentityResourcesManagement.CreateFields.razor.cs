@@ -72,7 +72,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.OpenComponent<ExtensionProperties<CreateIdentityResourceDto, AbpIdentityServerResource>>(177);
         builder.AddComponentParameter(178, "Entity", NewEntity);
         builder.AddComponentParameter(179, "LH", MessageLocalizer);
-        builder.AddComponentParameter(180, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.CreateModal);
+        builder.AddComponentParameter(180, "ModalType", ExtensionPropertyModalType.CreateModal);
         builder.CloseComponent();
     }
 

@@ -123,7 +123,7 @@ public partial class IdentityResourcesManagement
         builder.OpenComponent<Validations>(246);
         // The model is EditingEntity, so rules are evaluated against the object the inputs write
         // into.
-        builder.AddComponentParameter(247, "Model", (object)EditingEntity);
+        builder.AddComponentParameter(247, "Model", EditingEntity);
         // No errors appear when the dialog opens. They show only after user input or an explicit
         // validation call.
         builder.AddComponentParameter(248, "ValidateOnLoad", false);
@@ -200,7 +200,7 @@ public partial class IdentityResourcesManagement
         builder.AddComponentParameter(341, "LH", MessageLocalizer);
         // EditModal selects the extension properties configured for the edit dialog rather than
         // the create dialog.
-        builder.AddComponentParameter(342, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.EditModal);
+        builder.AddComponentParameter(342, "ModalType", ExtensionPropertyModalType.EditModal);
         builder.CloseComponent();
     }
 

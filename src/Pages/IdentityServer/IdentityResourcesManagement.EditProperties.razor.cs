@@ -65,7 +65,7 @@ public partial class IdentityResourcesManagement : AbpCrudPageBase<IIdentityReso
         builder.AddMarkupContent(390, "\r\n                                            ");
         builder.OpenComponent<Button>(391);
         builder.AddComponentParameter(392, "Color", Color.Primary);
-        builder.AddComponentParameter(393, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(393, "Size", Size.Small);
         builder.AddComponentParameter(394, "Class", "float-end mb-2");
         // Wrapped as Func<Task> so the callback awaits the add, and the component re-renders once
         // it completes, showing the new row.
