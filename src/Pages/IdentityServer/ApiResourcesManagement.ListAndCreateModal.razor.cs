@@ -60,10 +60,10 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         SelectedTab = name;
     }
 
-    private bool HasOwnedClaimType(AssignTabPanelItem assignListItemsDto)
+    private bool HasOwnedClaimType(AssignTabPanelItem claimType)
     {
         // Claim types are matched by Name only.
-        return OwnedApiResourceClaimTypes.Any(x => x.Name == assignListItemsDto.Name);
+        return OwnedApiResourceClaimTypes.Any(x => x.Name == claimType.Name);
     }
 
     private bool IsSameSecret(ApiResourceSecretDto secret)

@@ -262,8 +262,8 @@ public partial class ApiResourcesManagement : AbpCrudPageBase<IApiResourceAppSer
         EditingEntity.Properties.AddIfNotContains(IsSameProperty, ResetPropertyEditor);
     }
 
-    protected virtual void RemoveEditingApiResourceProperty(ApiResourcePropertyDto identityResourceProperty)
+    protected virtual void RemoveEditingApiResourceProperty(ApiResourcePropertyDto apiResourceProperty)
     {
-        EditingEntity.Properties.Remove(identityResourceProperty);
+        EditingEntity.Properties.Remove(apiResourceProperty);
     }
 }

@@ -283,7 +283,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
 
     private void BuildRestrictionRows(RenderTreeBuilder builder)
     {
-        foreach (var restrictions in EditingClientModelView.IdentityProviderRestrictions)
+        foreach (var restriction in EditingClientModelView.IdentityProviderRestrictions)
         {
             builder.OpenComponent<Blazorise.TableRow>(1507);
             builder.AddAttribute(1508, "ChildContent", (RenderFragment)(delegate (RenderTreeBuilder rowBuilder)
@@ -291,7 +291,7 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
                 rowBuilder.OpenComponent<Blazorise.TableRowCell>(1509);
                 rowBuilder.AddAttribute(1510, "ChildContent", (RenderFragment)(delegate (RenderTreeBuilder cellBuilder)
                 {
-                    cellBuilder.AddContent(1511, restrictions);
+                    cellBuilder.AddContent(1511, restriction);
                 })
                 );
                 rowBuilder.CloseComponent();
@@ -301,10 +301,10 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
                 {
                     cellBuilder.OpenElement(1515, "span");
                     cellBuilder.AddAttribute(1516, "class", "btn btn-danger btn-sm float-end");
-                    // Each row's delete callback closes over its own restrictions value, so
+                    // Each row's delete callback closes over its own restriction value, so
                     // clicking removes exactly the entry shown in that row and not the last one
                     // rendered.
-                    cellBuilder.AddAttribute<MouseEventArgs>(1517, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => RemoveEditingRestriction(restrictions)));
+                    cellBuilder.AddAttribute<MouseEventArgs>(1517, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => RemoveEditingRestriction(restriction)));
                     cellBuilder.OpenComponent<Blazorise.Icon>(1518);
                     cellBuilder.AddComponentParameter(1519, "Class", "fa fa-trash");
                     cellBuilder.CloseComponent();

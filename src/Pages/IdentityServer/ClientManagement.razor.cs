@@ -38,9 +38,9 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     /// <summary>
     /// The argument is the URI text itself. Remove deletes the first equal string.
     /// </summary>
-    protected virtual void RemoveEditingRedirectUri(string index)
+    protected virtual void RemoveEditingRedirectUri(string redirectUri)
     {
-        EditingClientModelView.RedirectUris.Remove(index);
+        EditingClientModelView.RedirectUris.Remove(redirectUri);
     }
 
     protected virtual void AddEditingGrantType()
