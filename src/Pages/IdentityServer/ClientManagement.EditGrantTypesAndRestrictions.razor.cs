@@ -78,14 +78,11 @@ public partial class ClientManagement : AbpCrudPageBase<IClientAppService, Clien
     private void BuildGrantTypeSelector(RenderTreeBuilder builder)
     {
         builder.AddMarkupContent(1419, "<label>Grant Type</label>\r\n                                                    ");
-        // ExtractBindingParts splits the two-way binding on GrantType into a value, a change
-        // callback and an expression, which AddSelect then passes to the select component. The
-        // expression lets validation find the bound property.
-        SelectItemRenderers.ExtractBindingParts<string>(
-            EditingClientModelView.GrantType, out var selectedValue,
-            EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetGrantType, EditingClientModelView.GrantType)), out var selectedValueChanged,
-            () => EditingClientModelView.GrantType, out var selectedValueExpression);
-        SelectItemRenderers.AddSelect<string>(builder, 1420, 1421, selectedValue, 1422, selectedValueChanged, 1423, selectedValueExpression, 1424, (RenderFragment)BuildGrantTypeOptions);
+        // AddSelect passes the two-way binding on GrantType to the select component: its value, its
+        // change callback and an expression that lets validation find the bound property.
+        SelectItemRenderers.AddSelect<string>(builder, 1420, 1421, EditingClientModelView.GrantType,
+            1422, EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetGrantType, EditingClientModelView.GrantType)),
+            1423, () => EditingClientModelView.GrantType, 1424, (RenderFragment)BuildGrantTypeOptions);
     }
 
     private void SetGrantType(string value)

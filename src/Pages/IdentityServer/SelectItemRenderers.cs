@@ -20,17 +20,6 @@ public static class SelectItemRenderers
         builder.CloseComponent();
     }
 
-    /// <summary>Hands on the value, change callback and expression of a two-way binding.</summary>
-    public static void ExtractBindingParts<TValue>(
-        TValue value, out TValue selectedValue,
-        EventCallback<TValue> valueChanged, out EventCallback<TValue> selectedValueChanged,
-        Expression<Func<TValue>> valueExpression, out Expression<Func<TValue>> selectedValueExpression)
-    {
-        selectedValue = value;
-        selectedValueChanged = valueChanged;
-        selectedValueExpression = valueExpression;
-    }
-
     public static void AddSelect<TValue>(RenderTreeBuilder builder, int sequence,
         int valueSequence, TValue selectedValue,
         int changedSequence, EventCallback<TValue> selectedValueChanged,
